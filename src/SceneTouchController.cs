@@ -1,0 +1,390 @@
+using Common;
+using Common.Base;
+using Common.Event;
+using Common.Project;
+using GameLogic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// 处理触摸场景的脚本.
+/// </summary>
+public class SceneTouchController : MonoBehaviour
+{
+    // 被拉伸的对象
+    public GameObject Target;
+
+    // 画布
+    public CanvasScaler TouchCanvas;
+
+    // 渲染使用的摄像机
+    public Camera SceneCamera;
+
+    // 上一次触摸点1
+    private Vector2 mLastTouchPos1;
+
+    // 上一次触摸点2
+    private Vector2 mLastTouchPos2;
+
+    // 编辑状态
+    private SceneTouchState mState;
+
+    // 开始点击时的对象位置
+    private Vector2 mTargetStartPos;
+
+    // 速度
+    private Vector2 mSpeedVector;
+
+    // 开始距离
+    private float mStartDistance;
+
+    // 左下角坐标
+    private float MaxX = -4.595529f; //World坐标系
+    private float MaxY = -4.8f;  // World坐标系
+    private float MinX = -72.53989f; // World坐标系
+    private float MinY = -41.28f; // World坐标系
+
+    // 最小缩放
+    public float MinScale = 0.3f;
+
+    // 最大缩放
+    public float MaxScale = 1.0f;
+
+    // 缩放时世界位置
+    private Vector2 mTargetAnchorPos;
+
+    // 是否可点击
+    public bool mShouldHandleClick = true;
+
+    // 减速系数
+    private float mDamp = 0.1f;
+
+    // 最大速度
+    private float mMaxSpeed = 5.0f;
+
+    // 当前缩放
+    private float mScale = 1.0f;
+
+    // Use this for initialization
+    void Start()
+    {
+        // Same aspect-ratio rebuild as CWTouchController. For 16:9, MaxX ≈ -8.53 and MinX ≈
+        // -68.27, while MaxY and MinY keep their initial values.
+        UIUtil.Init();
+        float ratio = (float)Screen.width / (float)Screen.height;
+        this.MaxX = ratio * this.MaxY;
+        this.MinX = -(8.0f * 9.6f - 4.8f * ratio);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // While the pointer is over UI the whole frame is skipped, the glide included. The map
+        // neither pans nor coasts beneath a panel.
+        if (Util.IsPointerOverUIObject())
+        {
+            return;
+        }
+
+        // Touch devices read Input touches. Otherwise the mouse drives the same drag, tap and
+        // glide.
+        if (Util.IsTouchDevice())
+        {
+            if (Input.touchCount > 1)
+            {
+                // 两点触摸
+                if (this.mState != SceneTouchState.Scaling)
+                {
+                    // The first two-finger frame stores the finger distance, the scale, the map
+                    // position and the anchor. Later frames scale relative to these.
+                    this.mState = SceneTouchState.Scaling;
+                    this.mLastTouchPos1 = Input.GetTouch(0).position;
+                    this.mLastTouchPos2 = Input.GetTouch(1).position;
+                    this.mScale = this.Target.transform.localScale.x;
+                    this.mStartDistance = Vector2.Distance(this.mLastTouchPos1, this.mLastTouchPos2);
+                    this.mTargetStartPos.x = this.Target.transform.localPosition.x;
+                    this.mTargetStartPos.y = this.Target.transform.localPosition.y;
+                    Vector2 centerPos = Util.ScreenToWorldForPos((this.mLastTouchPos1 + this.mLastTouchPos2) * 0.5f, this.SceneCamera);
+                    Vector2 toTargetOldPos = centerPos - this.mTargetStartPos;
+                    // The anchor is the point under the fingers' midpoint, in unscaled map units.
+                    // Later frames put that point back under the midpoint at the new scale.
+                    this.mTargetAnchorPos = toTargetOldPos / this.mScale;
+                }
+                else
+                {
+                    this.mShouldHandleClick = false;
+                    Vector2 touchPos0 = Input.GetTouch(0).position;
+                    Vector2 touchPos1 = Input.GetTouch(1).position;
+                    float distance = Vector2.Distance(touchPos0, touchPos1);
+                    // Example: at scale 1.0, fingers that started 200 px apart and are now 100 px
+                    // apart give 0.5. The result is then held within MinScale and MaxScale.
+                    float scale = this.mScale * distance / this.mStartDistance;
+                    if (scale > MaxScale)
+                    {
+                        scale = MaxScale;
+                    }
+
+                    if (scale < MinScale)
+                    {
+                        scale = MinScale;
+                    }
+
+                    Vector2 newTargetAnchorPos = this.mTargetAnchorPos * scale;
+                    Vector2 centerPos = Util.ScreenToWorldForPos((touchPos0 + touchPos1) * 0.5f, this.SceneCamera);
+                    Vector2 newTargetPos = centerPos - newTargetAnchorPos;
+                    bool clamp = false;
+                    if (newTargetPos.x > this.MaxX)
+                    {
+                        clamp = true;
+                    }
+
+                    if (newTargetPos.y > this.MaxY)
+                    {
+                        clamp = true;
+                    }
+
+                    float tx = (MinX + MaxX) * scale - MaxX;
+                    if (newTargetPos.x < tx)
+                    {
+                        clamp = true;
+                    }
+
+                    float ty = (MinY + MaxY) * scale - MaxY;
+                    if (newTargetPos.y < ty)
+                    {
+                        clamp = true;
+                    }
+
+                    // If the new position crosses any bound, the whole frame is dropped and both
+                    // scale and position stay as they were. Nothing is clamped.
+                    if (!clamp)
+                    {
+                        this.Target.transform.localScale = new Vector3(scale, scale, this.Target.transform.localScale.z);
+                        this.Target.transform.localPosition = new Vector3(newTargetPos.x, newTargetPos.y, this.Target.transform.localPosition.z);
+                    }
+                }
+            }
+            else if (Input.touchCount == 1)
+            {
+                // A lifted single finger counts as a tap only if it never moved over 2 pixels. The
+                // first frame of any touch sets Draging, so Draging here means the touch was
+                // already seen.
+                if (Input.GetTouch(0).phase == TouchPhase.Ended && mShouldHandleClick)
+                {
+                    if (!Util.IsPointerOverUIObject(Input.GetTouch(0).position) && this.mState == SceneTouchState.Draging)
+                    {
+                        RaycastHit2D h = Physics2D.Raycast(SceneCamera.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+                        if (h.collider != null)
+                        {
+                            CWFieldController ctrl = h.collider.GetComponent<CWFieldController>();
+                            if (ctrl != null)
+                            {
+                                ctrl.OnClick();
+                            }
+                        }
+
+                        // Going Idle and returning keeps the drag code below from starting again
+                        // on the release frame.
+                        this.mState = SceneTouchState.Idle;
+                        return;
+                    }
+                }
+
+                // 一点触摸
+                if (this.mState != SceneTouchState.Draging)
+                {
+                    // The first frame of a touch records the start point and the map position.
+                    // Later frames measure the total travel from that start point, not from the
+                    // previous frame.
+                    this.mState = SceneTouchState.Draging;
+                    this.mLastTouchPos1 = Input.GetTouch(0).position;
+                    this.mTargetStartPos.x = this.Target.transform.localPosition.x;
+                    this.mTargetStartPos.y = this.Target.transform.localPosition.y;
+                    this.mSpeedVector = Vector2.zero;
+                }
+                else
+                {
+                    Vector2 touchPos1 = Input.GetTouch(0).position;
+                    Vector2 dir = touchPos1 - this.mLastTouchPos1;
+                    // Travel of 2 pixels or less leaves the map still and a tap still possible.
+                    if (dir.magnitude > 2.0f)
+                    {
+                        this.mShouldHandleClick = false;
+                        Vector2 targetPos = this.mTargetStartPos + Util.ScreenToWorld(dir, this.SceneCamera);
+                        if (targetPos.x > this.MaxX)
+                        {
+                            targetPos.x = this.MaxX;
+                        }
+                        if (targetPos.y > this.MaxY)
+                        {
+                            targetPos.y = this.MaxY;
+                        }
+
+                        // The lower bound rises as the map shrinks. At scale 1 it equals MinX.
+                        // With the 16:9 values at scale 0.5 it is (-68.27 - 8.53) × 0.5 + 8.53 ≈
+                        // -29.87.
+                        float tx = (MinX + MaxX) * this.Target.transform.localScale.x - MaxX;
+                        if (targetPos.x < tx)
+                        {
+                            targetPos.x = tx;
+                        }
+
+                        float ty = (MinY + MaxY) * this.Target.transform.localScale.y - MaxY;
+                        if (targetPos.y < ty)
+                        {
+                            targetPos.y = ty;
+                        }
+
+                        Vector2 current;
+                        current.x = this.Target.transform.localPosition.x;
+                        current.y = this.Target.transform.localPosition.y;
+                        this.Target.transform.localPosition = new Vector3(targetPos.x, targetPos.y, this.Target.transform.localPosition.z);
+                        // Speed is the distance actually moved this frame after clamping, per
+                        // second. Pushing against a bound leaves no speed for the glide.
+                        this.mSpeedVector = (targetPos - current) / Time.deltaTime;
+                        if (this.mSpeedVector.sqrMagnitude > mMaxSpeed)
+                        {
+                            this.mSpeedVector = this.mSpeedVector.normalized * this.mMaxSpeed;
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // With no finger down the state returns to Idle and taps are enabled again, which
+                // lets the glide below run.
+                this.mState = SceneTouchState.Idle;
+                this.mShouldHandleClick = true;
+            }
+        }
+        else
+        {
+            // GetMouseButton is true on every frame the button is held. On the release frame it is
+            // false and GetMouseButtonUp is true, so the branch below runs once per release.
+            if (Input.GetMouseButton(0))
+            {
+                if (this.mState != SceneTouchState.Draging)
+                {
+                    this.mState = SceneTouchState.Draging;
+                    this.mLastTouchPos1.x = Input.mousePosition.x;
+                    this.mLastTouchPos1.y = Input.mousePosition.y;
+                    this.mTargetStartPos.x = this.Target.transform.localPosition.x;
+                    this.mTargetStartPos.y = this.Target.transform.localPosition.y;
+                    this.mSpeedVector = Vector2.zero;
+                }
+                else
+                {
+                    Vector2 touchPos1;
+                    touchPos1.x = Input.mousePosition.x;
+                    touchPos1.y = Input.mousePosition.y;
+                    Vector2 dir = touchPos1 - this.mLastTouchPos1;
+                    if (dir.magnitude > 2.0f)
+                    {
+                        this.mShouldHandleClick = false;
+                        Vector2 targetPos = this.mTargetStartPos + Util.ScreenToWorld(dir, this.SceneCamera);
+                        if (targetPos.x > this.MaxX)
+                        {
+                            targetPos.x = this.MaxX;
+                        }
+                        if (targetPos.y > this.MaxY)
+                        {
+                            targetPos.y = this.MaxY;
+                        }
+
+                        float tx = (MinX + MaxX) * this.Target.transform.localScale.x - MaxX;
+                        if (targetPos.x < tx)
+                        {
+                            targetPos.x = tx;
+                        }
+
+                        float ty = (MinY + MaxY) * this.Target.transform.localScale.y - MaxY;
+                        if (targetPos.y < ty)
+                        {
+                            targetPos.y = ty;
+                        }
+
+                        Vector2 current;
+                        current.x = this.Target.transform.localPosition.x;
+                        current.y = this.Target.transform.localPosition.y;
+                        this.Target.transform.localPosition = new Vector3(targetPos.x, targetPos.y, this.Target.transform.localPosition.z);
+                        this.mSpeedVector = (targetPos - current) / Time.deltaTime;
+                        if (this.mSpeedVector.sqrMagnitude > mMaxSpeed)
+                        {
+                            this.mSpeedVector = this.mSpeedVector.normalized * this.mMaxSpeed;
+                        }
+                    }
+                }
+            }
+            else if (Input.GetMouseButtonUp(0))
+            {
+                this.mState = SceneTouchState.Idle;
+                // The release taps a plot only if the drag never moved over 2 pixels.
+                if (mShouldHandleClick)
+                {
+                    RaycastHit2D h = Physics2D.Raycast(SceneCamera.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+                    if (h.collider != null)
+                    {
+                        CWFieldController ctrl = h.collider.GetComponent<CWFieldController>();
+                        if (ctrl != null)
+                        {
+                            ctrl.OnClick();
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // With the button up, taps are enabled again for the next press.
+                this.mState = SceneTouchState.Idle;
+                this.mShouldHandleClick = true;
+            }
+        }
+
+        // 惯性移动
+        if (this.mState == SceneTouchState.Idle &&
+            this.mSpeedVector.magnitude > 0.01)
+        {
+            // The glide runs only while idle. It moves by speed × frame time within the same
+            // bounds as dragging.
+            Vector2 curSpd = this.mSpeedVector * Time.deltaTime;
+            Vector2 targetPos;
+            targetPos.x = this.Target.transform.localPosition.x + curSpd.x;
+            targetPos.y = this.Target.transform.localPosition.y + curSpd.y;
+
+            if (targetPos.x > this.MaxX)
+            {
+                targetPos.x = this.MaxX;
+            }
+            if (targetPos.y > this.MaxY)
+            {
+                targetPos.y = this.MaxY;
+            }
+
+            float tx = (MinX + MaxX) * this.Target.transform.localScale.x - MaxX;
+            if (targetPos.x < tx)
+            {
+                targetPos.x = tx;
+            }
+
+            float ty = (MinY + MaxY) * this.Target.transform.localScale.y - MaxY;
+            if (targetPos.y < ty)
+            {
+                targetPos.y = ty;
+            }
+
+            this.Target.transform.localPosition = new Vector3(targetPos.x, targetPos.y, this.Target.transform.localPosition.z);
+            // Speed drops by mDamp every frame and stops at zero. Example: 0.35 → 0.25 → 0.15 →
+            // 0.05 → 0.
+            Vector2 dampSpeed = this.mSpeedVector.normalized * this.mDamp;
+            if (dampSpeed.magnitude >= this.mSpeedVector.magnitude)
+            {
+                this.mSpeedVector = Vector2.zero;
+            }
+            else
+            {
+                this.mSpeedVector -= dampSpeed;
+            }
+        }
+    }
+}

@@ -1,0 +1,269 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Common;
+using Common.Base;
+
+public class EventArgsNetPackage : EventArgs
+{
+    public NetPackage package;
+
+    public EventArgsNetPackage(NetPackage pg)
+    {
+        package = pg;
+    }
+}
+
+public class NetWorkBuffer
+{
+    public const int kBuffSize = 1024 * 64;
+
+    public byte[] receiveOnceBuff = new byte[kBuffSize];
+    public byte[] receiveBuff = new byte[kBuffSize];
+
+    public int readIndex = 0;
+    public int writeIndex = 0;
+
+    public Socket socket;
+
+    //获取缓存中有效数据个数
+    public int GetDataSize()
+    {
+        if (readIndex <= writeIndex)
+            return writeIndex - readIndex;
+        else
+            return kBuffSize - readIndex + writeIndex;
+    }
+    public int GetPackageId()
+    {
+        byte[] idBytes = new byte[4];
+        if (readIndex > (kBuffSize - 4))
+        {
+            Array.Copy(receiveBuff, readIndex, idBytes, 0, kBuffSize - readIndex);
+            Array.Copy(receiveBuff, 0, idBytes, kBuffSize - readIndex, 4 - (kBuffSize - readIndex));
+        }
+        else
+        {
+            Array.Copy(receiveBuff, readIndex, idBytes, 0, 4);
+        }
+        return BitConverter.ToInt32(idBytes, 0);
+    }
+    public int GetPackageSize()
+    {
+        byte[] bytesSize = new byte[4];
+        if (readIndex + 4 > (kBuffSize - 4))
+        {
+            Array.Copy(receiveBuff, readIndex + 4, bytesSize, 0, kBuffSize - (readIndex + 4));
+            Array.Copy(receiveBuff, 0, bytesSize, kBuffSize - (readIndex + 4), 4 - (kBuffSize - (readIndex + 4)));
+        }
+        else
+        {
+            Array.Copy(receiveBuff, readIndex + 4, bytesSize, 0, 4);
+        }
+        return BitConverter.ToInt32(bytesSize, 0);
+    }
+    public int GetMsgId()
+    {
+        byte[] idBytes = new byte[4];
+        if (readIndex + 8 > (kBuffSize - 4))
+        {
+            Array.Copy(receiveBuff, readIndex + 8, idBytes, 0, kBuffSize - (readIndex + 8));
+            Array.Copy(receiveBuff, 0, idBytes, kBuffSize - (readIndex + 8), 4 - (kBuffSize - (readIndex + 8)));
+        }
+        else
+        {
+            Array.Copy(receiveBuff, readIndex + 8, idBytes, 0, 4);
+        }
+        return BitConverter.ToInt32(idBytes, 0);
+    }
+
+    //从缓存里面读取数据，readIndex需要移动，如果实际上已经不足size了，会出错的
+    public byte[] ReadData(int size)
+    {
+        byte[] readBytes = new byte[size];
+
+        int	temReadIndex = readIndex + 12 > kBuffSize ? readIndex + 12 - kBuffSize : readIndex + 12;
+        if (temReadIndex + size > kBuffSize)
+        {
+            Array.Copy(receiveBuff, temReadIndex, readBytes, 0, kBuffSize - temReadIndex);
+            Array.Copy(receiveBuff, 0, readBytes, kBuffSize - temReadIndex, size - (kBuffSize - temReadIndex));
+        }
+        else
+        {
+            Array.Copy(receiveBuff, temReadIndex, readBytes, 0, size);
+        }
+        readIndex += size + 12;
+
+        if (readIndex >= kBuffSize)
+        {
+            readIndex = readIndex - kBuffSize;
+        }
+        return readBytes;
+    }
+
+    public void WriteData(int size)
+    {
+        if (writeIndex + size >= kBuffSize)
+        {
+            Array.Copy(receiveOnceBuff, 0, receiveBuff, writeIndex, kBuffSize - writeIndex);
+            Array.Copy(receiveOnceBuff, kBuffSize - writeIndex, receiveBuff, 0, size - (kBuffSize - writeIndex));
+            writeIndex = size - (kBuffSize - writeIndex);
+        }
+        else
+        {
+            Array.Copy(receiveOnceBuff, 0, receiveBuff, writeIndex, size);
+            writeIndex += size;
+        }
+    }
+};
+
+public class SocketNetwork
+{
+
+    Socket mSocket;
+    uint mPort;
+    Thread mNetworkThread;
+    string mHost = string.Empty;
+
+    NetWorkBuffer mBuffer;
+    int mId;
+    SocketEventHandler mHandler;
+
+    public SocketNetwork(int id, SocketEventHandler handler)
+    {
+        mId = id;
+        mHandler = handler;
+    }
+
+    public void Connect(string host, uint port)
+    {
+        mSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        mHost = host;
+        mPort = port;
+        mNetworkThread = new Thread(NetworkThreadRun);
+        mNetworkThread.Start();
+    }
+
+    void NetworkThreadRun()
+    {
+        //->Run on thread
+        try
+        {
+            IPAddress ip = null;
+            if (!Util.IsIP(mHost))
+            {
+                System.Net.IPHostEntry hostInfo = System.Net.Dns.GetHostEntry(mHost);
+                ip = hostInfo.AddressList[0];
+            }
+            else
+            {
+                ip = System.Net.IPAddress.Parse(mHost);
+            }
+            System.Net.IPEndPoint ipEnd = new System.Net.IPEndPoint(ip, (int)mPort);
+
+            mSocket.Connect(ipEnd);
+        }
+        catch (Exception e)
+        {
+            mHandler.OnConnectError(mId, e.Message);
+            GLogger.LogError("network", "connect error " + e.Message);
+            return;
+        }
+
+        mHandler.OnSocketConnect(mId);
+        mBuffer = new NetWorkBuffer();
+        while (mSocket.Connected)
+        {
+            try
+            {
+                int size = mSocket.Receive(mBuffer.receiveOnceBuff, 0, NetWorkBuffer.kBuffSize, SocketFlags.None);
+                if (size > 0)
+                {
+                    if (size > NetWorkBuffer.kBuffSize)
+                    {
+                        GLogger.LogError("network", "数据包大小超出范围");
+                        continue;
+                    }
+
+                    mBuffer.WriteData(size);
+                    ReadBuf(mBuffer);
+                }
+                else
+                {
+                    GLogger.LogInformation(1, "network", "Network package receive 0 size");
+                    break;
+                }
+
+            }
+            catch (Exception)
+            {
+                if (mSocket != null)
+                {
+                    mSocket.Close();
+                }
+                break;
+            }
+        }
+
+        mNetworkThread = null;
+        mSocket = null;
+        mHandler.OnSocketDisconnect(mId);
+    }
+
+    public void Send(NetPackage package)
+    {
+        GLogger.LogInformation(2, "network", "send package id=" + package.Id);
+        if (mSocket.Connected)
+        {
+            byte[] data = package.GetBytes();
+            mSocket.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), null);
+        }
+    }
+
+    public void Close()
+    {
+        if (mSocket != null)
+        {
+            mSocket.Close();
+        }
+    }
+
+    public bool Connected()
+    {
+        if (mSocket != null && mSocket.Connected)
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    //保证了获取本次逻辑最大数据量，保证处理了足够的数据
+    void ReadBuf(NetWorkBuffer buff)
+    {
+        NetPackage package = new NetPackage();
+
+        int dataSize = package.InitWithNetBytes(buff);
+        if (dataSize > 0)
+        {
+            GLogger.LogInformation(2, "network", "ReceiveCallback Package.Id = " + package.Id + " dataSize " + dataSize);
+            
+            mHandler.OnReceivePackage(mId, package);
+
+            ReadBuf(buff);
+        }
+    }
+
+    void SendCallback(IAsyncResult result)
+    {
+        if (result.IsCompleted)
+        {
+            GLogger.LogInformation(2, "network", "send complete");
+        }
+        else
+        {
+            GLogger.LogInformation(2, "network", "send failed");
+        }
+    }
+};
