@@ -1,7 +1,6 @@
 using Common.Base;
 using Common.Event;
 using Common.Table;
-using Common.Time;
 using System;
 using System.Collections.Generic;
 using System.Text;

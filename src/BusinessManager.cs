@@ -1,6 +1,5 @@
 using Common.Base;
 using Common.Event;
-using Common.Front;
 using Common.Table;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using Common.Base;
 using Common.UI;
 using Common.Project;
 using Common.Event;
-using Common.Data;
 
 using msg;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
-using Common.Data;
 using Common.Base;
 using Common.Event;
 using Common.Project;

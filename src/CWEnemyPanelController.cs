@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Base;
-using Common.Util;
+using Common;
 using Common.Event;
-using Stores;
-using SimpleJson;
 using Common.Project;
 using msg;
 

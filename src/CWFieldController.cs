@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Base;
-using Common.Util;
+using Common;
 using Common.Event;
 using System.Text;
-using Stores;
-using SimpleJson;
 using Common.Project;
 
 /// <summary>

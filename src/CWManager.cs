@@ -1,14 +1,12 @@
 using Common.Base;
 using Common.Event;
 using Common.Project;
-using Common.Time;
 using Common.UI;
 using LitJson;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using Common.Table;
-using Common.Timer;
 
 /// <summary>
 /// The player's city map. mFactorAngle sums the costs of non-bankrupt stores, and GetCWFactor turns

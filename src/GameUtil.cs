@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Common.Project;
-using Common.Extend;
 using System.Text;
 
 public class GameUtil

@@ -16,6 +16,7 @@ namespace Common.Project
 		AndroidMiGlobal,
 		AndroidHuawei,
 		AndroidWantgame = 99,
+		AndroidWelsario = AndroidWantgame,
 		Other = 100,
 	}
 }

@@ -8,7 +8,6 @@ using Common.Project;
 using Common.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 using System.Text;
 
 public class VersionInfo
