@@ -230,7 +230,7 @@ public class UpgradesManager : Singleton<UpgradesManager>
         int count = 0;
         foreach (UpgradesData data in mLevelUpgrades)
         {
-            if (businessId == data.businessId && data.businessId == 0)
+            if (businessId == data.businessId || data.businessId == 0)
             {
                 count += data.upgradeCount;
             }
