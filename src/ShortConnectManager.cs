@@ -36,8 +36,8 @@ public class ShortConnectManager : MonoSingleton<ShortConnectManager>, SocketEve
 
             if (pack.connect.Connected())
             {
-                pack.connect.Send(pack.requestPackage);
                 mSendedPackages[pack.msgId] = item.Value;
+                pack.connect.Send(pack.requestPackage);
 
                 removeIds.Add(pack.msgId);
             }
