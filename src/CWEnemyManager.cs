@@ -1,14 +1,12 @@
 using Common.Base;
 using Common.Event;
 using Common.Project;
-using Common.Time;
 using Common.UI;
 using LitJson;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using Common.Table;
-using Common.Timer;
 
 /// <summary>
 /// Holds another player's field map, built from a JSON string. It mirrors CWManager.SetFieldData
@@ -89,6 +87,7 @@ public class CWEnemyManager : Singleton<CWEnemyManager>
                             cwfd.buildState = (CWFieldBuildingState)(int)j["state"];
                             cwfd.buildStateBegin = long.Parse(j["begin"].ToString());
                             cwfd.buildStateDuration = long.Parse(j["duration"].ToString());
+                            cwfd.buildAddMoney = double.Parse(j["add"].ToString());
 
                             // Needs CWManager.Init to have loaded building data. An unknown
                             // building id returns null here.
