@@ -39,6 +39,7 @@ public class GameManager : Common.Base.MonoSceneSingleton<GameManager>, ICanvasR
         Singleton<ManagerDataManager>.GetInstance();
         Singleton<UnlockManager>.GetInstance();
         Singleton<UpgradesManager>.GetInstance();
+        Singleton<ShopManager>.GetInstance();
 
         EventCenter.GetInstance().AddEventHandler("RestartAllBusiness", OnResetBusiness);
     }

@@ -14,6 +14,7 @@ public class ShopManager : Singleton<ShopManager>
         {
             mSkipResetCount = LocalDataManager.GetInt("SkipResetCount");
         }
+        EventCenter.GetInstance().AddEventHandler("BuyGold", OnBuyGold);
     }
 
     public int GetSkipResetPrice()
@@ -143,5 +144,24 @@ public class ShopManager : Singleton<ShopManager>
     private void OnUseGoldResponse(NetPackage pk)
     {
 
+    }
+
+    void OnBuyGold(object sender, System.EventArgs args)
+    {
+        c2s_buy_coin req = new c2s_buy_coin();
+        req.player_id = PlayerModel.GetInstance().id;
+        req.session = PlayerModel.GetInstance().session;
+        req.product_id = ((BuyGoldArgs)args).KeyString;
+        req.all_coin = AllMoney.GetInstance().GetAllGold();
+        ShortConnectManager.GetInstance().Send<c2s_buy_coin>((int)ID.ID_c2s_buy_coin, req, OnBuyGoldResponse);
+    }
+
+    private void OnBuyGoldResponse(NetPackage pk)
+    {
+        s2c_buy_coin res = pk.GetProtoData<s2c_buy_coin>();
+        if (res.state == 1)
+        {
+            AllMoney.GetInstance().SetGold(res.coin);
+        }
     }
 }
