@@ -171,6 +171,11 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             Component c = AddRaw(componentType);
+            // A script added to a prefab instance has its widgets at once, as the prefab held them.
+            if (mBlankInstance && c is MonoBehaviour mb)
+            {
+                Host.Fill(mb);
+            }
             Host.Sync(c);
             return c;
         }

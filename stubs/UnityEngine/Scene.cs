@@ -119,6 +119,28 @@ namespace UnityEngine
             sRunning = false;
         }
 
+        /// <summary>
+        /// Makes a tree the host built (before it woke) the prefab that Resources.Load gives for
+        /// path, as a prefab asset would hold it; its scripts' unset fields are still filled blank.
+        /// </summary>
+        public static void SetPrefab(string path, GameObject root)
+        {
+            TakeOutOfScene(root);
+            root.mBlankPrefab = true;
+            Resources.sPrefabs[path] = root;
+        }
+
+        static void TakeOutOfScene(GameObject go)
+        {
+            go.mInScene = false;
+            sObjects.Remove(go);
+            sComponents.RemoveAll(c => c.mGameObject == go);
+            foreach (Transform child in go.transform.mChildren)
+            {
+                TakeOutOfScene(child.gameObject);
+            }
+        }
+
         public static void SetDataPath(string path)
         {
             sDataPath = Path.GetFullPath(path);
@@ -450,7 +472,7 @@ namespace UnityEngine
 
         // Each unset public scene-object field gets a blank child named after it, as a scene would
         // have wired a widget there. Asset fields (Sprite, TextAsset, ...) stay unset.
-        static void Fill(MonoBehaviour mb)
+        internal static void Fill(MonoBehaviour mb)
         {
             if (sFillDepth >= kFillDepth)
             {
