@@ -33,7 +33,7 @@ public class MoneyFormat : Singleton<MoneyFormat>
 
 		// n is the decimal exponent. Below 9 the whole amount fits the uint cast and prints with
 		// group separators.
-		int n = (int)Math.Floor(Math.Log(money, 10));
+		int n = (int)Math.Floor(Math.Log10(money));
 		if (n < 9)
 		{
 			return ((uint) money).ToString("N0");
@@ -46,7 +46,7 @@ public class MoneyFormat : Singleton<MoneyFormat>
 
 	public string FormatForChinese(double money)
 	{
-		int n = (int)Math.Floor(Math.Log(money, 10));
+		int n = (int)Math.Floor(Math.Log10(money));
 		if (n < 16)
 		{
 			int key = 0;
