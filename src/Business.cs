@@ -181,7 +181,7 @@ public class Business
         double levelUpCost = GetLevelUpCost(mCanLevelUp + 1);
         // Continues from the existing count without resetting. This is only correct when money has
         // not decreased since the last count.
-        while (moneyAll >= levelUpCost && mCanLevelUp <= 200)
+        while (moneyAll >= levelUpCost && mCanLevelUp < 200)
         {
             mCanLevelUpCost = levelUpCost;
             mCanLevelUp++;
