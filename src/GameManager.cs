@@ -179,9 +179,9 @@ public class GameManager : Common.Base.MonoSceneSingleton<GameManager>, ICanvasR
             MonoSceneSingleton<ColorfulScene>.GetInstance().Show();
 
             Singleton<CWShortRecordManager>.GetInstance().newRecordNumber = response.new_record_count;
-        }
 
-        mEnableTouch = false;
+            mEnableTouch = false;
+        }
     }
 
     private void OnGetEnemyList(NetPackage pk)
