@@ -47,7 +47,7 @@ public class CWUnlockFieldPanelController : MonoBehaviour
     public void Init(CWFieldData data)
     {
         this.mData = data;
-        this.Name.text = this.mData.name;
+        this.Name.text = Singleton<LocalizationManager>.GetInstance().GetString(this.mData.name);
         this.Cost.text = Singleton<MoneyFormat>.GetInstance().Format(this.mData.cost);
         this.Icon.sprite = ResourceLoader.LoadResource<Sprite>(string.Format("ColorfulWorld/Field/{0}", this.mData.image));
     }
