@@ -108,6 +108,7 @@ public class CWUpgradeStorePanelController : MonoBehaviour
         {
             // 已经破产
             this.TipText.text = Singleton<LocalizationManager>.GetInstance().GetString("bankrupt_have_to_destroy");
+            this.TipText.gameObject.SetActive(true);
             this.UpgradeButton.interactable = false;
         }
         else
