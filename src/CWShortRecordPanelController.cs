@@ -100,7 +100,7 @@ public class CWShortRecordPanelController : MonoBehaviour
                 string msg = string.Format(Singleton<LocalizationManager>.GetInstance().GetString("record_alert"),
                     count,
                     Singleton<LocalizationManager>.GetInstance().GetString(totalChange >= 0 ? "got" : "lose"),
-                    totalChange);
+                    System.Math.Abs(totalChange));
                 MessageBoxController.ShowMessage(msg, null, string.Empty, string.Empty);
             }
             Singleton<CWShortRecordManager>.GetInstance().newRecordNumber = 0;
