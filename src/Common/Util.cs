@@ -37,9 +37,11 @@ namespace Common
             return false;
         }
 
+        // The phones take touches; the editor takes the mouse.
         public static bool IsTouchDevice()
         {
-            return Input.touchCount > 0;
+            return Application.platform == RuntimePlatform.Android
+                || Application.platform == RuntimePlatform.IPhonePlayer;
         }
 
         /// <summary>
