@@ -143,6 +143,10 @@ namespace Example
             MakeButton("RedeemButton", redeem.gameObject, redeem.OnRedeemCode);
             MakeButton("CloseButton", redeem.gameObject, redeem.OnClose);
 
+            // The unlocks a level-up reaches; it hides itself while none waits.
+            UnlockShowCanvasController unlockShow = Make<UnlockShowCanvasController>("UnlockShowCanvas", null);
+            MakeButton("CloseButton", unlockShow.gameObject, unlockShow.OnClose);
+
             // The tutorial copies the real menu and manager buttons onto its own canvas.
             GuidCanvasController guide = Make<GuidCanvasController>("GuidCanvas", null);
             guide.TGuidPlane = Hidden("TGuidPlane", guide.gameObject);

@@ -113,8 +113,9 @@ public class AngelCanvasController : MonoBehaviour {
             Singleton<UpgradesManager>.GetInstance().RestartAllUpgrades();
             BusinessManager.GetInstance().RestartAllBusiness();
 
-            Singleton<AllMoney>.GetInstance().UseMoney(Singleton<AllMoney>.GetInstance().GetAllMoney());
+            // The angels come first, so that the rows drawn on emptying the cash show their profit.
             Singleton<AllMoney>.GetInstance().AddAngel(addAngleResponse.add_angle);
+            Singleton<AllMoney>.GetInstance().UseMoney(Singleton<AllMoney>.GetInstance().GetAllMoney());
 
             Init();
             Messenger.Broadcast(EventType.E_INVESTMENT);

@@ -299,7 +299,11 @@ public class Business
         Opened = false;
         DurationLevelFactor = 1.0f;
         CurrentProcess = 0;
-        UpgradesProfitFactor = 1.0f;
+        // The level is back to 1 and angel upgrades outlast the reset: unlocks and factors are
+        // looked up again.
+        UnlockManager.GetInstance().SetUnlock(id, GetCurrentLevel());
+        UpdateUnlockLevelProfitFactor();
+        UpdateUpgradesProfitFactor();
         Save();
     }
 

@@ -85,6 +85,7 @@ public class BusinessManager
         {
             mBusinesses[i].Restart();
         }
+        UnlockManager.GetInstance().UpdateUnlockZero();
         // Open charges OpenCost even right after a reset.
         mBusinesses[1].Open();
         EventCenter.GetInstance().SendEvent("RestartAllBusiness");

@@ -76,6 +76,7 @@ public class ManagerDataManager : Singleton<ManagerDataManager>
                 manager.Value.Restart();
             }
         }
+        UpdateCheaperFactor();
     }
 
     public ManagerData GetManagerById(int id)

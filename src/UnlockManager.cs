@@ -195,6 +195,11 @@ public class UnlockManager : Singleton<UnlockManager>
                     data.unlock = true;
                     count += 1;
                 }
+                else
+                {
+                    // A restart for investors takes the level back below it.
+                    data.unlock = false;
+                }
             }
         }
         mUnlockCount[businessId] = count;

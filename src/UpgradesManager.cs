@@ -63,6 +63,7 @@ public class UpgradesData
                 AllMoney.GetInstance().UseMoney(cost);
                 got = true;
                 LocalDataManager.SetInt("upgrade" + id.ToString(), 1);
+                UpgradesManager.GetInstance().OnBought(this);
              }
             else
             {
@@ -99,6 +100,7 @@ public class UpgradesData
             AllMoney.GetInstance().SetAngle(rsp.angle);
             got = true;
             LocalDataManager.SetInt("upgrade" + id.ToString(), 1);
+            UpgradesManager.GetInstance().OnBought(this);
         }
         else if (rsp.state == -3)
         {
@@ -145,9 +147,6 @@ public class UpgradesManager : Singleton<UpgradesManager>
                 if (data.id == id)
                 {
                     data.Buy();
-                    AddToGotList(data);
-                    mCostMoneyUpgrades.Remove(data);
-                    EventCenter.GetInstance().SendEvent("BuyUpgrade");
                     return;
                 }
             }
@@ -159,13 +158,21 @@ public class UpgradesManager : Singleton<UpgradesManager>
                 if (data.id == id)
                 {
                     data.Buy();
-                    AddToGotList(data);
-                    mCostAngelUpgrades.Remove(data);
-                    EventCenter.GetInstance().SendEvent("BuyUpgrade");
                     return;
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Counts an upgrade once it is paid: at once for cash, on the server's yes for angels.
+    /// </summary>
+    public void OnBought(UpgradesData data)
+    {
+        AddToGotList(data);
+        mCostMoneyUpgrades.Remove(data);
+        mCostAngelUpgrades.Remove(data);
+        EventCenter.GetInstance().SendEvent("BuyUpgrade");
     }
 
     public List<UpgradesData> GetMoneyUpgradeShowList()
