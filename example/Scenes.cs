@@ -117,6 +117,10 @@ namespace Example
                     pay.Init(product);
                 });
             }
+            MakeButton("SkipResetButton", store, delegate { ShopManager.GetInstance().BuySkipReset(); });
+            MakeButton("JumpOneHourButton", store, delegate { ShopManager.GetInstance().BuyJumpOneHour(); });
+            MakeButton("JumpOneDayButton", store, delegate { ShopManager.GetInstance().BuyJumpOneDay(); });
+            MakeButton("Jump7DayButton", store, delegate { ShopManager.GetInstance().BuyJump7Day(); });
             MakeButton("CloseButton", store, delegate { store.SetActive(false); });
             MakeButton("WeixinPayButton", pay.gameObject, pay.OnWeixinPay);
             MakeButton("AliPayButton", pay.gameObject, pay.OnAliPay);
