@@ -135,6 +135,14 @@ namespace GameServer
             string name = req.name ?? string.Empty;
             string password = req.password ?? string.Empty;
             Player p = mPlayers.Find(o => name.Length > 0 ? o.name == name : o.deviceId == req.device_id);
+            // A name bound on the device (saved only there) is given to the device's player.
+            Player device = mPlayers.Find(o => o.deviceId == req.device_id && o.name.Length == 0);
+            if (p == null && name.Length > 0 && device != null)
+            {
+                p = device;
+                p.name = name;
+                p.password = password;
+            }
             if (p != null && name.Length > 0 && p.password != password)
             {
                 res.success = kBadRequest;
