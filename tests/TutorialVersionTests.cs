@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Common.Base;
 using Common.Project;
 using UnityEngine;
@@ -62,8 +64,13 @@ namespace Tests
         public void VersionFallsBackToTheLocalFileThenConfigFlagsLoad()
         {
             LocalDataManager.SetString("client_version", "1.1.0.5");
-            string heard = Heard(() => StartAt(ServerProcess.Shared.Port, "http://127.0.0.1:1"));
-            Assert.Contains("No Asset Need To Update", heard);
+            StringWriter heard = new StringWriter();
+            Heard(() =>
+            {
+                Console.SetOut(TextWriter.Synchronized(heard));
+                StartAt(ServerProcess.Shared.Port, "http://127.0.0.1:1");
+                WaitFor(() => heard.ToString().Contains("No Asset Need To Update"));
+            });
             Assert.Equal("v1.1.0.5", TextOf("VersionManager/VersionText"));
             Assert.Null(GameObject.Find("MessageBox"));
             Assert.False(GameConfigManager.GetInstance().IsValid());
