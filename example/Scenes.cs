@@ -258,7 +258,17 @@ namespace Example
             b.TBusinessOpenButton = Make<Button>("TBusinessOpenButton", b.TBusinessOpenPanel);
             b.TUnopenBusinessName = Make<Text>("TUnopenBusinessName", b.TBusinessOpenPanel);
             b.TunopenBusinessCost = Make<Text>("TunopenBusinessCost", b.TBusinessOpenPanel);
+            b.TStartButton.onClick.AddListener(b.StartBusiness);
+            b.TLevelUpButton.onClick.AddListener(b.UpLevel);
+            b.TBusinessOpenButton.onClick.AddListener(b.OpenBusiness);
             Host.SetPrefab("UI/BusinessControl", row);
+
+            // The manager row prefab (UI/ManagerItem): its buy button buys.
+            GameObject item = Make("ManagerItem", null);
+            ManagerItemController m = item.AddComponent<ManagerItemController>();
+            m.TBuyButton = Make<Button>("TBuyButton", item);
+            m.TBuyButton.onClick.AddListener(m.Buy);
+            Host.SetPrefab("UI/ManagerItem", item);
         }
 
         /// <summary>

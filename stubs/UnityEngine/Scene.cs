@@ -736,7 +736,8 @@ namespace UnityEngine
             }
             if (value is UnityEventBase e)
             {
-                return e.Copy();
+                return e.Copy(d => d.Target is Object t && map.TryGetValue(t, out object c)
+                    ? Delegate.CreateDelegate(d.GetType(), c, d.Method) : d);
             }
             if (value is Object[] array)
             {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UI widgets (UnityEngine.UI), pointer events (UnityEngine.EventSystems)
 // and listener events (UnityEngine.Events). Nothing is drawn; the widgets hold their state.
+using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -12,8 +13,9 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        // A copy made by Instantiate holds the same listeners in its own list.
-        internal abstract UnityEventBase Copy();
+        // A copy made by Instantiate holds the same listeners in its own list; remap points those
+        // on objects of the copied tree at their copies, as a prefab's saved listeners are.
+        internal abstract UnityEventBase Copy(Func<Delegate, Delegate> remap);
     }
 
     public class UnityEvent : UnityEventBase
@@ -43,10 +45,10 @@ namespace UnityEngine.Events
             }
         }
 
-        internal override UnityEventBase Copy()
+        internal override UnityEventBase Copy(Func<Delegate, Delegate> remap)
         {
             UnityEvent copy = (UnityEvent)MemberwiseClone();
-            copy.mCalls = new List<UnityAction>(mCalls);
+            copy.mCalls = mCalls.ConvertAll(c => (UnityAction)remap(c));
             return copy;
         }
     }
@@ -78,10 +80,10 @@ namespace UnityEngine.Events
             }
         }
 
-        internal override UnityEventBase Copy()
+        internal override UnityEventBase Copy(Func<Delegate, Delegate> remap)
         {
             UnityEvent<T0> copy = (UnityEvent<T0>)MemberwiseClone();
-            copy.mCalls = new List<UnityAction<T0>>(mCalls);
+            copy.mCalls = mCalls.ConvertAll(c => (UnityAction<T0>)remap(c));
             return copy;
         }
     }
