@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using Common.Base;
 using Common.Project;
 using msg;
@@ -17,16 +15,6 @@ namespace Tests
 
         ServerProcess mServer;
 
-        static string Str(string key)
-        {
-            return LocalizationManager.GetInstance().GetString(key);
-        }
-
-        static string NewName()
-        {
-            return "p" + Guid.NewGuid().ToString("N").Substring(0, 12);
-        }
-
         // Logs in, then names the player: the profile's submit also hands the angels to the server.
         void Join(double angels, ServerProcess server = null)
         {
@@ -34,15 +22,10 @@ namespace Tests
             StartGame(mServer);
             AllMoney.GetInstance().AddAngel(angels);
             Run("click MainCanvas/AvatarImage");
-            Run("set MainCanvas/PlayerNamePanel/NicknameText " + NewName());
+            Run("set MainCanvas/PlayerNamePanel/NicknameText " + Unique());
             Run("click MainCanvas/PlayerNamePanel/SubmitButton");
             Run("click MessageBox/OkButton");
             Run("click MainCanvas/PlayerNamePanel/CloseButton");
-        }
-
-        static Transform Lot(int n)
-        {
-            return Find("World/FieldRoot").transform.GetChild(n - 1);
         }
 
         static string LotText(int n, string child)
@@ -56,34 +39,13 @@ namespace Tests
             return CWManager.GetInstance().GetCWFactor();
         }
 
-        // One request to the server stand-in, framed as the game frames it.
-        R Ask<T, R>(ID id, T request)
-        {
-            NetPackage package = new NetPackage();
-            package.SetProtoData((int)id, request, 1);
-            using (TcpClient client = new TcpClient())
-            {
-                client.Connect(IPAddress.Loopback, mServer.Port);
-                NetworkStream stream = client.GetStream();
-                byte[] data = package.GetBytes();
-                stream.Write(data, 0, data.Length);
-                NetWorkBuffer buffer = new NetWorkBuffer();
-                NetPackage reply = new NetPackage();
-                while (reply.InitWithNetBytes(buffer) == 0)
-                {
-                    buffer.WriteData(stream.Read(buffer.receiveOnceBuff, 0, NetWorkBuffer.kBuffSize));
-                }
-                return reply.GetProtoData<R>();
-            }
-        }
-
         // A second player played by the test: logged in on a device of its own, named, with angels.
         s2c_login Rival(double angels)
         {
-            c2s_login login = new c2s_login { name = "", password = "", version = "", dataeye_id = "", device_type = "", device_id = NewName() };
-            s2c_login rival = Ask<c2s_login, s2c_login>(ID.ID_c2s_login, login);
-            c2s_update_player_info info = new c2s_update_player_info { player_id = rival.player_id, session = rival.session, nickname = NewName(), angle = angels };
-            Ask<c2s_update_player_info, s2c_update_player_info>(ID.ID_c2s_update_player_info, info);
+            c2s_login login = new c2s_login { name = "", password = "", version = "", dataeye_id = "", device_type = "", device_id = Unique() };
+            s2c_login rival = mServer.Ask<c2s_login, s2c_login>((int)ID.ID_c2s_login, login);
+            c2s_update_player_info info = new c2s_update_player_info { player_id = rival.player_id, session = rival.session, nickname = Unique(), angle = angels };
+            mServer.Ask<c2s_update_player_info, s2c_update_player_info>((int)ID.ID_c2s_update_player_info, info);
             return rival;
         }
 
@@ -250,7 +212,7 @@ namespace Tests
             // A rival shorts the store with a stake that all but surely wins.
             s2c_login rival = Rival(1e9);
             c2s_short attack = new c2s_short { player_id = rival.player_id, session = rival.session, to_player = PlayerModel.GetInstance().id, field_id = 1, use_angle = 1e9 };
-            Assert.True(Ask<c2s_short, s2c_short>(ID.ID_c2s_short, attack).record.result);
+            Assert.True(mServer.Ask<c2s_short, s2c_short>((int)ID.ID_c2s_short, attack).record.result);
             Run("click CWCanvas/BackButton");
             Run("click MainCanvas/CWButton");
             // The property counts the bankrupt store, the factor does not.
@@ -278,9 +240,9 @@ namespace Tests
                 Join(1000, server);
                 s2c_login rival = Rival(1000);
                 c2s_create_build build = new c2s_create_build { player_id = rival.player_id, session = rival.session, field_id = 1, build_id = 7 };
-                Ask<c2s_create_build, s2c_create_build>(ID.ID_c2s_create_build, build);
+                mServer.Ask<c2s_create_build, s2c_create_build>((int)ID.ID_c2s_create_build, build);
                 c2s_add_enemy enemy = new c2s_add_enemy { player_id = PlayerModel.GetInstance().id, session = PlayerModel.GetInstance().session, enemy_id = rival.player_id };
-                Ask<c2s_add_enemy, s2c_add_enemy>(ID.ID_c2s_add_enemy, enemy);
+                mServer.Ask<c2s_add_enemy, s2c_add_enemy>((int)ID.ID_c2s_add_enemy, enemy);
                 Rival(0);
                 Run("click MainCanvas/CWButton");
                 Assert.Equal(rival.player_id, PlayerModel.GetInstance().enemy[0].id);

@@ -77,6 +77,30 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// One request to the server, framed as the game frames it, and its reply: a test playing
+        /// another player, or the tested player's own session.
+        /// </summary>
+        public TReply Ask<TRequest, TReply>(int id, TRequest request)
+        {
+            NetPackage package = new NetPackage();
+            package.SetProtoData(id, request, 1);
+            using (TcpClient client = new TcpClient())
+            {
+                client.Connect(IPAddress.Loopback, Port);
+                NetworkStream stream = client.GetStream();
+                byte[] data = package.GetBytes();
+                stream.Write(data, 0, data.Length);
+                NetWorkBuffer buffer = new NetWorkBuffer();
+                NetPackage reply = new NetPackage();
+                while (reply.InitWithNetBytes(buffer) == 0)
+                {
+                    buffer.WriteData(stream.Read(buffer.receiveOnceBuff, 0, NetWorkBuffer.kBuffSize));
+                }
+                return reply.GetProtoData<TReply>();
+            }
+        }
+
         static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -184,6 +208,23 @@ namespace Tests
             GameObject go = GameObject.Find(path);
             Assert.True(go != null, "no active object " + path);
             return go;
+        }
+
+        protected static string Str(string key)
+        {
+            return Common.Project.LocalizationManager.GetInstance().GetString(key);
+        }
+
+        // A name no other test uses, of the 16 characters a nickname may have.
+        protected static string Unique()
+        {
+            return "p" + Guid.NewGuid().ToString("N").Substring(0, 15);
+        }
+
+        // The n-th lot of the town on show.
+        protected static Transform Lot(int n)
+        {
+            return Find("World/FieldRoot").transform.GetChild(n - 1);
         }
 
         protected static string TextOf(string path)

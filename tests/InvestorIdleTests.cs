@@ -77,7 +77,7 @@ namespace Tests
             Find("MainCanvas/IdlePanel");
             Run("click MainCanvas/IdlePanel/EndIdleButton");
 
-            Assert.Equal(S("idle_mode_short_time_alert"), TextOf("MessageBox/MessageText"));
+            Assert.Equal(Str("idle_mode_short_time_alert"), TextOf("MessageBox/MessageText"));
             Assert.Null(GameObject.Find("MainCanvas/IdlePanel"));
             WaitFor(() => Cash() > cash, 3);
         }
@@ -94,7 +94,7 @@ namespace Tests
             GameManager.GetInstance().AddIdleMoney(120000);
             Assert.Equal(cash + 119, Cash());
             Frames(1);
-            Assert.Equal(string.Format(S("idle_reward"), "119"), TextOf("MessageBox/MessageText"));
+            Assert.Equal(string.Format(Str("idle_reward"), "119"), TextOf("MessageBox/MessageText"));
             Run("click MessageBox/OkButton");
             GameManager.GetInstance().AddIdleMoney(25 * 3600000.0);
             Assert.Equal(cash + 119 + 44999, Cash());
@@ -102,7 +102,7 @@ namespace Tests
 
             PlayerModel.GetInstance().session = null;
             Run("click MainCanvas/IdlePanel/EndIdleButton");
-            Assert.Equal(S("idle_mode_net_alert"), TextOf("MessageBox/MessageText"));
+            Assert.Equal(Str("idle_mode_net_alert"), TextOf("MessageBox/MessageText"));
             Run("click MessageBox/OkButton");
             // Resumed: the cycle under way when idle mode began ends, no more.
             Assert.Null(GameObject.Find("MainCanvas/IdlePanel"));

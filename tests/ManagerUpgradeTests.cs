@@ -47,11 +47,6 @@ namespace Tests
             return Find(path).transform.childCount;
         }
 
-        protected static string S(string key)
-        {
-            return Singleton<LocalizationManager>.GetInstance().GetString(key);
-        }
-
         protected static double Cash()
         {
             return AllMoney.GetInstance().GetAllMoney();
@@ -81,7 +76,7 @@ namespace Tests
             Run("click MainCanvas/ManagerPanel/CloseButton");
             Open("ManagerButton");
             Assert.Equal(16, Count(kManagers));
-            Assert.Equal(S("manager_1"), TextOf(kManagers + "/ManagerItem(Clone)/TName"));
+            Assert.Equal(Str("manager_1"), TextOf(kManagers + "/ManagerItem(Clone)/TName"));
         }
 
         [Fact]
@@ -99,7 +94,7 @@ namespace Tests
             Assert.Equal("0", TextOf(kRow1 + "/TLevelUpCost"));
 
             BuyManager(13);
-            Assert.Equal(S("angle_not_enough"), TextOf("MessageBox/MessageText"));
+            Assert.Equal(Str("angle_not_enough"), TextOf("MessageBox/MessageText"));
             Assert.False(ManagerDataManager.GetInstance().GetManagerById(13).got);
             Run("click MessageBox/OkButton");
             Run("click MainCanvas/ManagerPanel/CloseButton");
@@ -153,7 +148,7 @@ namespace Tests
             // More angels here than the server knows of: it refuses all profits x2.
             AllMoney.GetInstance().AddAngel(100);
             BuyUpgrade(15);
-            Assert.Equal(S("angle_not_enough"), TextOf("MessageBox/MessageText"));
+            Assert.Equal(Str("angle_not_enough"), TextOf("MessageBox/MessageText"));
             Assert.Equal(3, BusinessManager.GetInstance().GetBusinessById(1).GetCurrentProfit());
             Assert.Equal(17, Count(kUpgrades));
             Assert.Equal(100, Angels());
@@ -172,7 +167,7 @@ namespace Tests
             Run("click " + kRow1 + "/TLevelUpButton UpLevel");
 
             Assert.Equal("35", TextOf(kRow1 + "/TLevel"));
-            Assert.Equal(S("business_1") + ": " + S("unlock_speed_x2"), TextOf("UnlockShowCanvas/UnlockText"));
+            Assert.Equal(Str("business_1") + ": " + Str("unlock_speed_x2"), TextOf("UnlockShowCanvas/UnlockText"));
             Assert.Equal(500, BusinessManager.GetInstance().GetBusinessById(1).GetCurrentDuration());
             Run("click UnlockShowCanvas/CloseButton");
             Assert.Null(GameObject.Find("UnlockShowCanvas"));
@@ -193,8 +188,8 @@ namespace Tests
             Run("click " + kRow1 + "/TLevelUpButton UpLevel");
             Run("click " + kRow1 + "/TLevelUpButton UpLevel");
 
-            string speed = S("business_1") + ": " + S("unlock_speed_x2");
-            string profit = S("business_1") + ": " + S("unlock_profit_x3");
+            string speed = Str("business_1") + ": " + Str("unlock_speed_x2");
+            string profit = Str("business_1") + ": " + Str("unlock_profit_x3");
             Assert.Equal(speed + "\n" + speed + "\n" + profit, TextOf("UnlockShowCanvas/UnlockText"));
             Run("click UnlockShowCanvas/CloseButton");
             Assert.Equal(profit, TextOf("UnlockShowCanvas/UnlockText"));

@@ -52,11 +52,6 @@ namespace Tests
             Restart();
         }
 
-        protected static string Say(string key)
-        {
-            return LocalizationManager.GetInstance().GetString(key);
-        }
-
         protected static int Gold
         {
             get { return AllMoney.GetInstance().GetAllGold(); }
@@ -93,11 +88,6 @@ namespace Tests
             return heard.ToString();
         }
 
-        protected static string Unique()
-        {
-            return "p" + Guid.NewGuid().ToString("N").Substring(0, 15);
-        }
-
         protected string Redeem(string code)
         {
             Run("click MainCanvas/MenuButton");
@@ -129,7 +119,7 @@ namespace Tests
             Run("click MainCanvas/AvatarImage");
             Assert.Equal(8, Find(kProfile + "/AvatarContainer").transform.childCount);
             Run("click " + kProfile + "/AvatarContainer/avatar_item(Clone)[3] OnClick");
-            Assert.Equal(Say("set_player_info_success"), SubmitNickname(name));
+            Assert.Equal(Str("set_player_info_success"), SubmitNickname(name));
             Assert.Equal(name, TextOf("MainCanvas/PlayerName"));
             Assert.Equal("Textures/avatar_3", Find("MainCanvas/AvatarImage").GetComponent<Image>().sprite.name);
             Run("click " + kProfile + "/MusicSwitch");
@@ -148,11 +138,11 @@ namespace Tests
         {
             StartGame();
             string taken = Unique();
-            Assert.Equal(Say("nickname_1_16_char"), SubmitNickname(""));
-            Assert.Equal(Say("nickname_1_16_char"), SubmitNickname(taken + "x"));
-            Assert.Equal(Say("set_player_info_success"), SubmitNickname(taken));
+            Assert.Equal(Str("nickname_1_16_char"), SubmitNickname(""));
+            Assert.Equal(Str("nickname_1_16_char"), SubmitNickname(taken + "x"));
+            Assert.Equal(Str("set_player_info_success"), SubmitNickname(taken));
             NewDevice();
-            Assert.Equal(Say("nick_repeat"), SubmitNickname(taken));
+            Assert.Equal(Str("nick_repeat"), SubmitNickname(taken));
             Assert.Equal("", PlayerModel.GetInstance().nickname);
         }
 
@@ -194,7 +184,7 @@ namespace Tests
                 Run("set " + kBinding + "/Password1 " + cases[i, 1]);
                 Run("set " + kBinding + "/Password2 " + cases[i, 2]);
                 Run("click " + kBinding + "/SubmitButton");
-                Assert.Equal(Say(cases[i, 3]), Answer());
+                Assert.Equal(Str(cases[i, 3]), Answer());
             }
             Assert.Equal("", PlayerModel.GetInstance().playerName);
             Run("set " + kBinding + "/PlayerName 12345678");

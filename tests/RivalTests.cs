@@ -1,5 +1,4 @@
 using System;
-using System.Net.Sockets;
 using Common.Base;
 using msg;
 using UnityEngine;
@@ -19,12 +18,12 @@ namespace Tests
             public int Id;
             public string Session;
             public string Name = "r" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            int mPort;
+            ServerProcess mServer;
 
             // A new device: a new player.
             public Remote(ServerProcess server)
             {
-                mPort = server.Port;
+                mServer = server;
                 s2c_login login = Send<c2s_login, s2c_login>(1001,
                     new c2s_login { name = "", password = "", device_id = Name });
                 Id = login.player_id;
@@ -33,7 +32,7 @@ namespace Tests
 
             public Remote(ServerProcess server, PlayerModel player)
             {
-                mPort = server.Port;
+                mServer = server;
                 Id = player.id;
                 Session = player.session;
             }
@@ -83,21 +82,7 @@ namespace Tests
 
             TReply Send<TRequest, TReply>(int id, TRequest request)
             {
-                using (TcpClient client = new TcpClient("127.0.0.1", mPort))
-                {
-                    NetPackage package = new NetPackage();
-                    package.SetProtoData(id, request, 1);
-                    byte[] data = package.GetBytes();
-                    NetworkStream stream = client.GetStream();
-                    stream.Write(data, 0, data.Length);
-                    NetWorkBuffer buffer = new NetWorkBuffer();
-                    NetPackage reply = new NetPackage();
-                    while (reply.InitWithNetBytes(buffer) == 0)
-                    {
-                        buffer.WriteData(stream.Read(buffer.receiveOnceBuff, 0, NetWorkBuffer.kBuffSize));
-                    }
-                    return reply.GetProtoData<TReply>();
-                }
+                return mServer.Ask<TRequest, TReply>(id, request);
             }
         }
 
@@ -112,7 +97,7 @@ namespace Tests
         {
             AllMoney.GetInstance().AddAngel(angels);
             Run("click MainCanvas/AvatarImage");
-            Run("set MainCanvas/PlayerNamePanel/NicknameText p" + Guid.NewGuid().ToString("N").Substring(0, 12));
+            Run("set MainCanvas/PlayerNamePanel/NicknameText " + Unique());
             Run("click MainCanvas/PlayerNamePanel/SubmitButton");
             Run("click MessageBox/OkButton");
             Remote me = new Remote(server, PlayerModel.GetInstance());
@@ -128,14 +113,9 @@ namespace Tests
             return rival;
         }
 
-        static Transform Field(int id)
-        {
-            return Find("World/FieldRoot").transform.GetChild(id - 1);
-        }
-
         static string FieldName(int id)
         {
-            return Field(id).Find("FieldNameText").GetComponent<TextMesh>().text;
+            return Lot(id).Find("FieldNameText").GetComponent<TextMesh>().text;
         }
 
         static Transform Row(int index)
@@ -170,7 +150,7 @@ namespace Tests
             ViewEnemy();
             Assert.False(Shown("CWCanvas/EnemyPanel"));
             Assert.Equal(CWType.Enemy, MonoSceneSingleton<ColorfulScene>.GetInstance().cwType);
-            Assert.Equal("Kiosk", Field(1).Find("BuildingNameText").GetComponent<TextMesh>().text);
+            Assert.Equal("Kiosk", Lot(1).Find("BuildingNameText").GetComponent<TextMesh>().text);
 
             Run("click CWCanvas/EnemyButton");
             Assert.Equal(rival.Name, TextOf(kEnemy + "/Name"));

@@ -17,7 +17,7 @@ namespace Tests
             WaitFor(() => GameObject.Find("GuidCanvas/" + copy + "(Clone)") != null);
             if (key != null)
             {
-                Assert.Equal(Say(key), TextOf(kGuide + "/TContext"));
+                Assert.Equal(Str(key), TextOf(kGuide + "/TContext"));
             }
             Run("click GuidCanvas/" + copy + "(Clone)");
         }
@@ -93,7 +93,7 @@ namespace Tests
             server.Dispose();
             StartAt(server.Port, "http://127.0.0.1:" + server.WebPort);
             Assert.Contains("127.0.0.1:" + server.Port, Answer());
-            Assert.Equal(Say("check_network_first"), SubmitNickname("x"));
+            Assert.Equal(Str("check_network_first"), SubmitNickname("x"));
 
             using (ServerProcess up = new ServerProcess())
             {
