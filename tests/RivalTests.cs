@@ -174,7 +174,7 @@ namespace Tests
                 rival.Build(1, 7);
                 rival.Field(2);
                 rival.Build(2, 1);
-                Enter(server, 300, me => me.AddEnemy(rival.Id));
+                Enter(server, 300, me => { });
                 ViewEnemy();
 
                 Run("tap World/FieldRoot/field(Clone)[1]");
@@ -282,9 +282,10 @@ namespace Tests
             {
                 me.Build(1, 1);
                 rival.Short(me.Id, 1, 10);
+                // The server fills the empty list with players that own a store.
                 for (int i = 0; i < 20; i++)
                 {
-                    me.AddEnemy(new Remote(ServerProcess.Shared).Id);
+                    NewRival(ServerProcess.Shared).Build(1, 1);
                 }
             });
             Run("click CWCanvas/RecordButton");

@@ -2,6 +2,7 @@
 // request; every reply is computed from the request and this state.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Common.Base;
 using Common.Table;
@@ -460,6 +461,14 @@ namespace GameServer
             {
                 res.state = kBadRequest;
                 return res;
+            }
+            // The game never picks a first rival: an empty list gets the other players that own a
+            // store, nearest in city value first (ties: older player first), up to kMaxEnemies.
+            if (p.enemies.Count == 0)
+            {
+                double value = CityValue(p);
+                p.enemies.AddRange(mPlayers.Where(o => o != p && o.fields.Values.Any(f => f.build > 0))
+                    .OrderBy(o => Math.Abs(CityValue(o) - value)).Take(kMaxEnemies).Select(o => o.id));
             }
             List<Player> ranked = Ranked();
             foreach (int id in p.enemies)
