@@ -109,13 +109,19 @@ public class AngelCanvasController : MonoBehaviour {
 
         if (addAngleResponse.state == 1) {
             
-            Singleton<ManagerDataManager>.GetInstance().RestartAllManagers();
-            Singleton<UpgradesManager>.GetInstance().RestartAllUpgrades();
-            BusinessManager.GetInstance().RestartAllBusiness();
+            // A saved skip-reset keeps the businesses, managers, upgrades and cash.
+            bool reset = !Singleton<ShopManager>.GetInstance().UseSkipResetCount();
+            if (reset) {
+                Singleton<ManagerDataManager>.GetInstance().RestartAllManagers();
+                Singleton<UpgradesManager>.GetInstance().RestartAllUpgrades();
+                BusinessManager.GetInstance().RestartAllBusiness();
+            }
 
             // The angels come first, so that the rows drawn on emptying the cash show their profit.
             Singleton<AllMoney>.GetInstance().AddAngel(addAngleResponse.add_angle);
-            Singleton<AllMoney>.GetInstance().UseMoney(Singleton<AllMoney>.GetInstance().GetAllMoney());
+            if (reset) {
+                Singleton<AllMoney>.GetInstance().UseMoney(Singleton<AllMoney>.GetInstance().GetAllMoney());
+            }
 
             Init();
             Messenger.Broadcast(EventType.E_INVESTMENT);

@@ -243,9 +243,25 @@ namespace Tests
 
             Restart();
             Assert.Equal(134, Gold);
+            AllMoney.GetInstance().AddMoney(1e15);
             Run("click MainCanvas/MenuButton");
             Run("click MainCanvas/GameMenu/InvestorButton");
             Assert.Contains("1/1", TextOf("MainCanvas/InvestmentPanel/TAngelGainNumber"));
+
+            // The skip-reset is used: the angels come, the manager and the cash stay.
+            Run("click MainCanvas/InvestmentPanel/TGainButton");
+            Run("click MessageBox/OkButton");
+            Assert.Equal(549, AllMoney.GetInstance().GetAllAngel());
+            Assert.True(AllMoney.GetInstance().GetAllMoney() >= 1e15);
+            Assert.True(BusinessManager.GetInstance().GetBusinessById(1).Managed);
+            Assert.Equal(0, ShopManager.GetInstance().GetSkipResetCount());
+            Assert.DoesNotContain("1/", TextOf("MainCanvas/InvestmentPanel/TAngelGainNumber"));
+
+            Run("click MainCanvas/InvestmentPanel/TGainButton");
+            Run("click MessageBox/OkButton");
+            Assert.Equal(1098, AllMoney.GetInstance().GetAllAngel());
+            Assert.Equal(0, AllMoney.GetInstance().GetAllMoney());
+            Assert.False(BusinessManager.GetInstance().GetBusinessById(1).Managed);
         }
 
         [Fact]
