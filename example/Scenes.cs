@@ -82,8 +82,7 @@ namespace Example
             MakeButton("UpgradeButton", menu.gameObject, menu.OnUpgrade);
             MakeButton("InvestorButton", menu.gameObject, menu.OnInvestor);
             MakeButton("StoreButton", menu.gameObject, menu.OnStore);
-            RedeemCodeManager redeem = null;
-            MakeButton("RedeemButton", menu.gameObject, delegate { redeem.gameObject.SetActive(true); });
+            menu.TRedeemButton = MakeButton("RedeemButton", menu.gameObject, menu.OnRedeem).gameObject;
             MakeButton("CloseButton", menu.gameObject, menu.OnClose);
 
             UnlockCanvasController unlocks = Hidden("UnlockPanel", canvas).AddComponent<UnlockCanvasController>();
@@ -141,7 +140,8 @@ namespace Example
             main.PlayerNameController = profile;
             game.PlayerNameController = profile.gameObject;
 
-            redeem = Hidden("RedeemPanel", canvas).AddComponent<RedeemCodeManager>();
+            RedeemCodeManager redeem = Hidden("RedeemPanel", canvas).AddComponent<RedeemCodeManager>();
+            menu.TRedeem = redeem.gameObject;
             redeem.NoticeImageName = "notice.png";
             redeem.NoticeImageDownloadURL = options.Web + "/notice.png";
             MakeButton("RedeemButton", redeem.gameObject, redeem.OnRedeemCode);

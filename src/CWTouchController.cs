@@ -84,8 +84,8 @@ public class CWTouchController : MonoBehaviour
 
     private void OnClick(GameObject go, PointerEventData e)
     {
-        // mShouldHandleClick is cleared once a drag moves over 2 pixels or a pinch scales.
-        // Releasing after either of them does not tap a plot.
+        // mShouldHandleClick is cleared once a drag moves over 2 pixels or a pinch scales, and
+        // set again when the drag or the pinch ends.
         if (!this.mShouldHandleClick)
         {
             return;
@@ -108,8 +108,8 @@ public class CWTouchController : MonoBehaviour
         if (this.mState == SceneTouchState.Draging)
         {
             this.mState = SceneTouchState.Idle;
-            // Clicks are enabled again only when a drag ends. mSpeedVector is kept, so Update goes
-            // on gliding the map.
+            // Clicks are enabled again when a drag ends. mSpeedVector is kept, so Update goes on
+            // gliding the map.
             this.mShouldHandleClick = true;
         }
     }
@@ -265,6 +265,7 @@ public class CWTouchController : MonoBehaviour
             {
                 // 不再两点触摸
                 this.mState = SceneTouchState.Idle;
+                this.mShouldHandleClick = true;
             }
         }
 

@@ -174,11 +174,10 @@ public class GameManager : Common.Base.MonoSceneSingleton<GameManager>, ICanvasR
             Singleton<PlayerModel>.GetInstance().CWRanking = response.ranking;
             Singleton<AllMoney>.GetInstance().SetAngle(response.angle);
             Singleton<CWManager>.GetInstance().SetFieldData(response.cw);
+            Singleton<CWShortRecordManager>.GetInstance().newRecordNumber = response.new_record_count;
 
             MonoSceneSingleton<ColorfulScene>.GetInstance().LoadFields(CWType.Mine);
             MonoSceneSingleton<ColorfulScene>.GetInstance().Show();
-
-            Singleton<CWShortRecordManager>.GetInstance().newRecordNumber = response.new_record_count;
 
             mEnableTouch = false;
         }

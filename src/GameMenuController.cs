@@ -1,4 +1,6 @@
 using UnityEngine;
+using Common.Base;
+using Common.Project;
 
 public class GameMenuController : MonoBehaviour {
 
@@ -7,6 +9,8 @@ public class GameMenuController : MonoBehaviour {
     public GameObject TUpgrade;
     public GameObject TInvestor;
     public GameObject TStore;
+    public GameObject TRedeem;
+    public GameObject TRedeemButton;
 
 	// Use this for initialization
 	void Start () {
@@ -17,6 +21,12 @@ public class GameMenuController : MonoBehaviour {
 	void Update () {
 		
 	}
+
+    // The redeem entry shows only when the game's config turns redeem codes on.
+    void OnEnable()
+    {
+        TRedeemButton.SetActive(MonoSingleton<GameConfigManager>.GetInstance().ShowRedeem);
+    }
 
     public void OnClose()
     {
@@ -54,6 +64,12 @@ public class GameMenuController : MonoBehaviour {
     public void OnStore()
     {
         TStore.SetActive(true);
+        OnClose();
+    }
+
+    public void OnRedeem()
+    {
+        TRedeem.SetActive(true);
         OnClose();
     }
 }

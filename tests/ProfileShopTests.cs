@@ -90,6 +90,7 @@ namespace Tests
 
         protected string Redeem(string code)
         {
+            WaitFor(() => GameConfigManager.GetInstance().IsValid());
             Run("click MainCanvas/MenuButton");
             Run("click MainCanvas/GameMenu/RedeemButton");
             Run("set " + kRedeem + "/RedeemCodeInput " + code);
@@ -225,6 +226,7 @@ namespace Tests
             StartGame();
             Redeem("BIGGIFT");
             AllMoney.GetInstance().AddMoney(ManagerDataManager.GetInstance().GetManagerById(0).cost);
+            Run("click MainCanvas/MenuButton");
             Run("click MainCanvas/GameMenu/ManagerButton");
             Run("click MainCanvas/ManagerPanel/TMask/ManagerContainer/ManagerItem(Clone)/TBuyButton Buy");
             Business one = BusinessManager.GetInstance().GetBusinessById(1);

@@ -253,6 +253,7 @@ namespace Tests
                     Assert.False(rival.Short(me.Id, 1, 10));
                     Assert.True(rival.Short(me.Id, 2, 100));
                 });
+                Assert.True(Shown("CWCanvas/RecordPoint"));
 
                 Run("click CWCanvas/RecordButton");
                 Assert.Equal("2 new short records. Lost 90 investors", TextOf(kMessage));
@@ -320,6 +321,9 @@ namespace Tests
             AssertAt(world, 1f, -38.125f, -20.875f);
             Run("pinch 640 360 800 100");
             AssertAt(world, 0.3f, -11.4375f, -6.2625f);
+            Run("tap World/FieldRoot/field(Clone)[1]");
+            Assert.True(Shown("CWCanvas/StorePanel"));
+            Run("click CWCanvas/StorePanel/CloseButton");
 
             // Both fingers lifted in one frame, then drags pan up to the bounds.
             Host.SetTouches(TouchPhase.Began, new Vector2(500, 300), new Vector2(700, 300));

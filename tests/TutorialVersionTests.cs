@@ -75,14 +75,15 @@ namespace Tests
             Assert.Null(GameObject.Find("MessageBox"));
             Assert.False(GameConfigManager.GetInstance().IsValid());
 
-            using (ServerProcess server = new ServerProcess("--idle", "off"))
+            using (ServerProcess server = new ServerProcess("--idle", "off", "--redeem", "off"))
             {
                 LocalDataManager.SetString("client_version", "1.0.9.9");
                 Restart(server);
                 WaitFor(() => GameConfigManager.GetInstance().IsValid());
                 Assert.Equal("v1.1.0.0", TextOf("VersionManager/VersionText"));
-                Assert.True(GameConfigManager.GetInstance().ShowRedeem);
                 Assert.False(GameConfigManager.GetInstance().ShowIdleButton);
+                Run("click MainCanvas/MenuButton");
+                Assert.Null(GameObject.Find("MainCanvas/GameMenu/RedeemButton"));
             }
         }
 
@@ -98,6 +99,7 @@ namespace Tests
             using (ServerProcess up = new ServerProcess())
             {
                 Restart(up);
+                WaitFor(() => GameConfigManager.GetInstance().IsValid());
                 up.Dispose();
                 Assert.Contains("127.0.0.1:" + up.Port, Redeem("GOLD50"));
                 Assert.Null(GameObject.Find("LockCanvasManager/LockMask"));
