@@ -131,13 +131,14 @@ public class CWCanvasController : MonoSceneSingleton<CWCanvasController>
   }
 
   /// <summary>
-  /// Hides the world and this canvas, and gives touch input back to GameManager.
+  /// Hides the world and this canvas, and gives touch input and the city button back to GameManager.
   /// </summary>
   public void Back()
   {
     World.SetActive(false);
     gameObject.SetActive(false);
     MonoSceneSingleton<GameManager>.GetInstance().enableTouch = true;
+    MonoSceneSingleton<GameManager>.GetInstance().UpdateCWButton();
   }
 
   public void OpenLadder()

@@ -156,6 +156,7 @@ public class CWManager : Singleton<CWManager>
         if (mFieldData.ContainsKey(data.id))
         {
             mFieldData[data.id].state = CWFieldState.Unlock;
+            mCWProperty += mFieldData[data.id].cost;
             Messenger.Broadcast<CWFieldData>(EventType.E_UNLOCK_FIELD, mFieldData[data.id]);
         }
     }
@@ -179,10 +180,10 @@ public class CWManager : Singleton<CWManager>
     {
         if (mFieldData.ContainsKey(field.id))
         {
-            // No money is charged and the property total is not changed here. Only the factor
-            // grows.
+            // No money is charged here. The property and the factor grow by the store's cost.
             mFieldData[field.id].buildingId = building.id;
             mFieldData[field.id].state = CWFieldState.Build;
+            mCWProperty += building.cost;
             mFactorAngle += building.cost;
             Messenger.Broadcast<CWFieldData>(EventType.E_BUY_BUILDING, mFieldData[field.id]);
         }
@@ -196,6 +197,7 @@ public class CWManager : Singleton<CWManager>
         field.buildingId = lastBuilding.nextLevelId;
         CWBuildingData nextBuilding = GetBuildingDataById(lastBuilding.nextLevelId);
         double factorCost = nextBuilding.cost - lastBuilding.cost;
+        mCWProperty += factorCost;
         // Only a positive cost difference is added.
         if (factorCost > 0)
         {
@@ -206,6 +208,11 @@ public class CWManager : Singleton<CWManager>
 
     public void DestoryStore(CWFieldData field)
     {
+        // The property counts every store, bankrupt or not.
+        if (field.buildingId > 0)
+        {
+            mCWProperty -= GetBuildingDataById(field.buildingId).cost;
+        }
         // An id of 0 or -1 means no store. Bankrupt stores were never counted in the factor, so
         // nothing is subtracted for them.
         if (field.buildingId > 0 && field.buildState != CWFieldBuildingState.Bankrupt)

@@ -57,10 +57,26 @@ public class PreLoad : MonoBehaviour {
 			PlayerModel.GetInstance().id = response.player_id;
 			TimerManager.SetServerTime(response.server_time);
 			AllMoney.GetInstance().SetGold(response.coin);
+
+			// The city counts in the profits and the city button before it is first entered.
+			c2s_get_cw_info cwRequest = new c2s_get_cw_info();
+			cwRequest.player_id = response.player_id;
+			cwRequest.session = response.session;
+			MonoSingleton<ShortConnectManager>.GetInstance().Send(1090, cwRequest, OnCWInfo);
 		}
 		else
 		{
 			GLogger.LogError("network", "login failed: " + response.success);
+		}
+	}
+
+	void OnCWInfo(NetPackage pk)
+	{
+		s2c_get_cw_info response = pk.GetProtoData<s2c_get_cw_info>();
+		if (response.state == 1)
+		{
+			CWManager.GetInstance().SetFieldData(response.cw);
+			AllMoney.GetInstance().SetAngle(response.angle);
 		}
 	}
 

@@ -179,6 +179,7 @@ namespace Tests
             Assert.Equal("960", TextOf("CWCanvas/AngleCount"));
             Assert.Equal("Corner Shop", LotText(1, "BuildingNameText"));
             Assert.Equal(1.9, Factor(), 9);
+            Assert.Equal(30, CWManager.GetInstance().GetAllProperty());
 
             Run("tap " + kLots);
             Run("click " + kUpgrade + "DestroyButton");
@@ -187,6 +188,7 @@ namespace Tests
             Assert.Equal(Str("destroy_store_success"), TextOf("MessageBox/MessageText"));
             Assert.Null(LotText(1, "BuildingNameText"));
             Assert.Equal(1, Factor(), 9);
+            Assert.Equal(0, CWManager.GetInstance().GetAllProperty());
             Run("click MessageBox/OkButton");
             Run("tap " + kLots);
             Find("CWCanvas/StorePanel");
@@ -282,6 +284,13 @@ namespace Tests
             Run("click MessageBox/OkButton");
             Run("click CWCanvas/StorePanel/StoreItemContainer/building_store_item(Clone) OnBuy");
             Run("click MessageBox/OkButton");
+            // 90 left: the property keeps the city button, and a new start loads the city.
+            Run("click CWCanvas/BackButton");
+            Find("MainCanvas/CWButton");
+            Restart(mServer);
+            Find("MainCanvas/CWButton");
+            Assert.Equal(Math.Floor((1 + 90 * 0.02) * 1.3), BusinessManager.GetInstance().GetBusinessById(1).GetCurrentProfit());
+            Run("click MainCanvas/CWButton");
             Run("tap " + kLots);
             Run("click " + kUpgrade + "UpgradeButton");
             Run("click MessageBox/OkButton");

@@ -152,7 +152,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Builds the scenes as the example does and runs frames until the login is answered.
+        /// Builds the scenes as the example does and runs frames until the login and the city are
+        /// answered.
         /// </summary>
         protected void StartGame(ServerProcess server = null, string touch = "cw")
         {
@@ -163,7 +164,7 @@ namespace Tests
             options.Save = mSave;
             options.Touch = touch;
             mCommands = new Commands(Scenes.Build(options));
-            WaitFor(() => PlayerModel.GetInstance().IsLogin());
+            WaitFor(() => PlayerModel.GetInstance().IsLogin() && CWManager.GetInstance().GetFieldData() != null);
         }
 
         /// <summary>
