@@ -41,7 +41,7 @@ public class Business
 
     /// <summary>
     /// Every instance listens for both events. OnBuyManager filters by id, and OnBuyUpgrade
-    /// refreshes the upgrade factor no matter which business was upgraded.
+    /// refreshes the factors and unlocks no matter which business was upgraded.
     /// </summary>
     public Business()
     {
@@ -398,5 +398,10 @@ public class Business
     private void OnBuyUpgrade(object sender, System.EventArgs args)
     {
         UpdateUpgradesProfitFactor();
+        // A Level upgrade raises the current level as a level-up does.
+        UpdateDurationLevelFactor();
+        UpdateUnlockLevelProfitFactor();
+        List<UnlockData> datas = UnlockManager.GetInstance().SetUnlock(id, GetCurrentLevel());
+        MonoSingleton<UnlockShowCanvasController>.GetInstance().AddUnlockDatas(datas);
     }
 }

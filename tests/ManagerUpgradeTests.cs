@@ -122,16 +122,24 @@ namespace Tests
 
             Run("click MainCanvas/UpgradePanel/CloseButton");
             GainAngels();
+            AllMoney.GetInstance().AddMoney(1000);
+            Run("click MainCanvas/SwitchLevelUp");
+            Run("click " + kRow1 + "/TLevelUpButton UpLevel");
+            Run("click " + kRow1 + "/TLevelUpButton UpLevel");
             Open("UpgradeButton");
+            // +10 levels carry business 1 from 21 past its speed unlock at 25.
             BuyUpgrade(16);
             Assert.Equal(499, Angels());
-            Assert.Equal("11", TextOf(kRow1 + "/TLevel"));
+            Assert.Equal("31", TextOf(kRow1 + "/TLevel"));
+            Assert.Equal(500, BusinessManager.GetInstance().GetBusinessById(1).GetCurrentDuration());
+            Assert.Equal(Str("business_1") + ": " + Str("unlock_speed_x2"), TextOf("UnlockShowCanvas/UnlockText"));
+            Run("click UnlockShowCanvas/CloseButton");
             Assert.Equal(11, BusinessManager.GetInstance().GetBusinessById(2).GetCurrentLevel());
             BuyUpgrade(16);
             Assert.Equal(1 + 479 * 0.03, AllMoney.GetInstance().GetAngelFactor(), 9);
             BuyUpgrade(15);
-            // level 11 x 2 x (1 + 379 x 3%)
-            Assert.Equal("272", TextOf(kRow1 + "/TProfit"));
+            // level 31 x 2 x (1 + 379 x 3%)
+            Assert.Equal("766", TextOf(kRow1 + "/TProfit"));
             Assert.Equal(379, Angels());
         }
 
