@@ -138,10 +138,7 @@ public class Business
             // current level.
             AllMoney.GetInstance().UseMoney(GetLevelUpCost(level));
             Level += level;
-            UpdateDurationLevelFactor();
-            UpdateUnlockLevelProfitFactor();
-            List<UnlockData> datas = UnlockManager.GetInstance().SetUnlock(id, GetCurrentLevel());
-            MonoSingleton<UnlockShowCanvasController>.GetInstance().AddUnlockDatas(datas);
+            OnLevelChanged();
 
             Save();
         }
@@ -399,6 +396,12 @@ public class Business
     {
         UpdateUpgradesProfitFactor();
         // A Level upgrade raises the current level as a level-up does.
+        OnLevelChanged();
+    }
+
+    // The current level changed: its factors follow, and the unlocks it reaches are shown.
+    private void OnLevelChanged()
+    {
         UpdateDurationLevelFactor();
         UpdateUnlockLevelProfitFactor();
         List<UnlockData> datas = UnlockManager.GetInstance().SetUnlock(id, GetCurrentLevel());
