@@ -193,7 +193,7 @@ public class Business
         // levels. Level 1 gives 0.
         for (int i = 1; i < Level; ++i)
         {
-            cost += StartUpCost * Math.Pow(LevelCostFactor, i);
+            cost += StartUpCost * Math.Pow(LevelCostFactor, i - 1);
         }
         return cost;
     }

@@ -44,7 +44,7 @@ public class CWShortPanelController : MonoBehaviour
         MinAngle.text = MoneyFormat.GetInstance().Format(mAllCost * kMinAngleFactor);
         MaxAngle.text = MoneyFormat.GetInstance().Format(mAllCost * kMaxAngleFactor);
         SliderAngle.minValue = (float)mAllCost * kMinAngleFactor;
-        SliderAngle.maxValue = (float)mAllCost * kMaxAngleFactor;
+        SliderAngle.maxValue = (float)System.Math.Min(mAllCost * kMaxAngleFactor, AllMoney.GetInstance().GetAllAngel());
         // The player must hold at least the minimum stake. Otherwise the slider and button are
         // disabled and the tip shows the amount needed.
         if (AllMoney.GetInstance().GetAllAngel() >= mAllCost * kMinAngleFactor)

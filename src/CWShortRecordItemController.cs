@@ -68,10 +68,10 @@ public class CWShortRecordItemController : MonoBehaviour
             }
         }
         OnEnemyChange();
-        // The Unix epoch is converted to local time first, then the record's millisecond timestamp
-        // is added. A time of 86,400,000 shows one day after that local epoch.
-        DateTime dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        dt = dt.AddMilliseconds(mData.time);
+        // The record's millisecond timestamp is added to the Unix epoch, then converted to the
+        // local time of that date.
+        DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        dt = dt.AddMilliseconds(mData.time).ToLocalTime();
         ShortTime.text = dt.ToString("yyyy/MM/dd HH:mm:ss");
     }
 

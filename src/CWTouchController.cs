@@ -173,7 +173,7 @@ public class CWTouchController : MonoBehaviour
                 // Speed is the distance actually moved this frame after clamping, per second.
                 // Pushing against a bound therefore leaves no speed for the glide.
                 this.mSpeedVector = (targetPos - current) / Time.deltaTime;
-                if (this.mSpeedVector.sqrMagnitude > mMaxSpeed)
+                if (this.mSpeedVector.magnitude > mMaxSpeed)
                 {
                     this.mSpeedVector = this.mSpeedVector.normalized * this.mMaxSpeed;
                 }

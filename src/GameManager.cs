@@ -71,6 +71,7 @@ public class GameManager : Common.Base.MonoSceneSingleton<GameManager>, ICanvasR
 
     void OnDestroy()
     {
+        EventCenter.GetInstance().RemoveEventHandler("RestartAllBusiness", OnResetBusiness);
         Messenger.RemoveListener<double>(EventType.E_ANGLE_CHANGED, OnAngleChange);
     }
 

@@ -60,6 +60,11 @@ public class GuidCanvasController : MonoBehaviour
 		
 	}
 
+    void OnDestroy()
+    {
+        EventCenter.GetInstance().RemoveEventHandler("AddMoney", new EventHandler(OnAddMoney));
+    }
+
     void Guid()
     {
         if(!IsGuided(0))
@@ -104,7 +109,11 @@ public class GuidCanvasController : MonoBehaviour
     void OnAddMoney(object sender, EventArgs args)
     {
         // In this else-if chain at most one step starts per AddMoney, and a step is only checked
-        // once the step before it is marked done.
+        // once the step before it is marked done and its copy is gone.
+        if (mCurrentGuidButton != null)
+        {
+            return;
+        }
         if (!IsGuided(1))
         {
             //第一个业务升级

@@ -243,7 +243,7 @@ public class SceneTouchController : MonoBehaviour
                         // Speed is the distance actually moved this frame after clamping, per
                         // second. Pushing against a bound leaves no speed for the glide.
                         this.mSpeedVector = (targetPos - current) / Time.deltaTime;
-                        if (this.mSpeedVector.sqrMagnitude > mMaxSpeed)
+                        if (this.mSpeedVector.magnitude > mMaxSpeed)
                         {
                             this.mSpeedVector = this.mSpeedVector.normalized * this.mMaxSpeed;
                         }
@@ -309,7 +309,7 @@ public class SceneTouchController : MonoBehaviour
                         current.y = this.Target.transform.localPosition.y;
                         this.Target.transform.localPosition = new Vector3(targetPos.x, targetPos.y, this.Target.transform.localPosition.z);
                         this.mSpeedVector = (targetPos - current) / Time.deltaTime;
-                        if (this.mSpeedVector.sqrMagnitude > mMaxSpeed)
+                        if (this.mSpeedVector.magnitude > mMaxSpeed)
                         {
                             this.mSpeedVector = this.mSpeedVector.normalized * this.mMaxSpeed;
                         }

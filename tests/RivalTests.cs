@@ -226,6 +226,8 @@ namespace Tests
             Assert.False(Find(kShort + "ShortButton").GetComponent<Button>().interactable);
             Run("click " + kShort + "CloseButton");
 
+            // More angels here than the server knows of: the slider goes to 1000, the server refuses.
+            AllMoney.GetInstance().AddAngel(900);
             Run("tap World/FieldRoot/field(Clone)[2]");
             Assert.False(Shown(kShort + "Tip"));
             Run("set " + kShort + "SliderAngle 1000");
@@ -233,7 +235,7 @@ namespace Tests
             Run("click MessageBox/OkButton");
             Assert.Equal("Error: -3", TextOf(kMessage));
             Assert.True(Shown("CWCanvas/ShortPanel"));
-            Assert.Equal(100, AllMoney.GetInstance().GetAllAngel());
+            Assert.Equal(1000, AllMoney.GetInstance().GetAllAngel());
         }
 
         // Seed 52: the rival's first short fails (the player wins 10), the second succeeds (the
@@ -337,6 +339,19 @@ namespace Tests
             Run("drag 1280 720 0 0");
             Glide();
             AssertAt(world, 0.3f, -76.8f * 0.3f + 4.8f * 16 / 9, -46.08f * 0.3f + 4.8f);
+            if (touch == "scene")
+            {
+                // A finger moved 6 px (0.08 units) in one frame: 2.4 units a second, below the
+                // cap of 5, glides 2.4 + 2.3 + ... + 0.1 frames' worth, 1 unit.
+                float x = world.localPosition.x;
+                Host.SetTouches(TouchPhase.Began, new Vector2(640, 360));
+                Host.RunFrame(Example.Program.kFrameTime);
+                Host.SetTouches(TouchPhase.Moved, new Vector2(646, 360));
+                Host.RunFrame(Example.Program.kFrameTime);
+                Host.SetTouches(TouchPhase.Ended);
+                Glide();
+                Assert.Equal(x + 1.08f, world.localPosition.x, 0.02f);
+            }
 
             Run("tap World/FieldRoot/field(Clone)[1]");
             Assert.True(Shown("CWCanvas/StorePanel"));

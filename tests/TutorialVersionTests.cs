@@ -26,10 +26,16 @@ namespace Tests
         public void TutorialStepsShowOnceAsMoneyComes()
         {
             StartGame();
-            Step("TStartButton", "guide_1");
-            Assert.Null(GameObject.Find(kGuide));
+            // Cash for the next step while the first step's copy is still up: one step at a time.
+            WaitFor(() => GameObject.Find("GuidCanvas/TStartButton(Clone)") != null);
             AllMoney money = AllMoney.GetInstance();
             money.AddMoney(BusinessManager.GetInstance().GetBusinessById(1).GetLevelUpCost(1));
+            Assert.Null(GameObject.Find("GuidCanvas/TLevelUpButton(Clone)"));
+            Step("TStartButton", "guide_1");
+            Assert.Null(GameObject.Find(kGuide));
+            Frames(1);
+            Assert.Null(GameObject.Find("GuidCanvas/TStartButton(Clone)"));
+            money.AddMoney(0);
             Step("TLevelUpButton", "guide_2");
             money.AddMoney(BusinessManager.GetInstance().GetBusinessById(2).OpenCost);
             Step("TBusinessOpenButton", "guide_3");
