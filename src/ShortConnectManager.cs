@@ -29,61 +29,60 @@ public class ShortConnectManager : MonoSingleton<ShortConnectManager>, SocketEve
 
     void Update()
     {
-        List<int> removeIds = new List<int>();
-        foreach (KeyValuePair<int, ShortPackage> item in mPendingPackages)
-        {
-            ShortPackage pack = item.Value;
-
-            if (pack.connect.Connected())
-            {
-                mSendedPackages[pack.msgId] = item.Value;
-                pack.connect.Send(pack.requestPackage);
-
-                removeIds.Add(pack.msgId);
-            }
-           
-        }
-        foreach (int id in removeIds)
-        {
-            if (LockCanvasManager.GetInstance() != null) {
-                LockCanvasManager.GetInstance().LockScreen();
-            }
-            mPendingPackages.Remove(id);
-        }
-
+        // The socket threads hand in replies and errors under the same lock.
         lock (mLock)
         {
-        }
-
-
-        if (mErrorMessage.Length > 0)
-        {
-            Messenger.Broadcast("NETWORK_ERROR", mErrorMessage);
-            mErrorMessage = string.Empty;
-            if (LockCanvasManager.GetInstance() != null) {
-                LockCanvasManager.GetInstance().ForceUnlockScreen();
-            }
-        }
-
-        removeIds.Clear();
-        foreach (KeyValuePair<int, ShortPackage> item in mSendedPackages)
-        {
-            ShortPackage pack = item.Value;
-
-            if (pack.responsePackage != null)
+            List<int> removeIds = new List<int>();
+            foreach (KeyValuePair<int, ShortPackage> item in mPendingPackages)
             {
-                pack.responseCallback(pack.responsePackage);
-                pack.connect.Close();
+                ShortPackage pack = item.Value;
 
-                removeIds.Add(item.Key);
+                if (pack.connect.Connected())
+                {
+                    mSendedPackages[pack.msgId] = item.Value;
+                    pack.connect.Send(pack.requestPackage);
+
+                    removeIds.Add(pack.msgId);
+                }
+           
             }
-        }
-        foreach (int id in removeIds)
-        {
-            if (LockCanvasManager.GetInstance () != null) {
-                LockCanvasManager.GetInstance().UnlockScreen();
+            foreach (int id in removeIds)
+            {
+                if (LockCanvasManager.GetInstance() != null) {
+                    LockCanvasManager.GetInstance().LockScreen();
+                }
+                mPendingPackages.Remove(id);
             }
-            mSendedPackages.Remove(id);
+
+            if (mErrorMessage.Length > 0)
+            {
+                Messenger.Broadcast("NETWORK_ERROR", mErrorMessage);
+                mErrorMessage = string.Empty;
+                if (LockCanvasManager.GetInstance() != null) {
+                    LockCanvasManager.GetInstance().ForceUnlockScreen();
+                }
+            }
+
+            removeIds.Clear();
+            foreach (KeyValuePair<int, ShortPackage> item in mSendedPackages)
+            {
+                ShortPackage pack = item.Value;
+
+                if (pack.responsePackage != null)
+                {
+                    pack.responseCallback(pack.responsePackage);
+                    pack.connect.Close();
+
+                    removeIds.Add(item.Key);
+                }
+            }
+            foreach (int id in removeIds)
+            {
+                if (LockCanvasManager.GetInstance () != null) {
+                    LockCanvasManager.GetInstance().UnlockScreen();
+                }
+                mSendedPackages.Remove(id);
+            }
         }
     }
 
@@ -100,9 +99,12 @@ public class ShortConnectManager : MonoSingleton<ShortConnectManager>, SocketEve
 
         SocketNetwork netConnect = new SocketNetwork(msgId, this);
         pack.connect = netConnect;
+        // Queued before the connect starts, so a connect error finds it.
+        lock (mLock)
+        {
+            mPendingPackages[msgId] = pack;
+        }
         netConnect.Connect(Ip, Port);
-
-        mPendingPackages[msgId] = pack;
     }
 
     public virtual void OnSocketConnect(int id)
@@ -111,16 +113,26 @@ public class ShortConnectManager : MonoSingleton<ShortConnectManager>, SocketEve
 
     public virtual void OnSocketDisconnect(int id)
     {
+        // Closed before its reply: the request fails as a connect error does.
+        lock (mLock)
+        {
+            ShortPackage pack;
+            if (mSendedPackages.TryGetValue(id, out pack) && pack.responsePackage == null)
+            {
+                mSendedPackages.Remove(id);
+                mErrorMessage = "connection closed before the reply";
+            }
+        }
     }
 
     public virtual void OnReceivePackage(int id, NetPackage package)
     {
         lock (mLock)
         {
-        }
-        if (mSendedPackages.ContainsKey(id))
-        {
-            mSendedPackages[id].responsePackage = package;
+            if (mSendedPackages.ContainsKey(id))
+            {
+                mSendedPackages[id].responsePackage = package;
+            }
         }
     }
 
@@ -128,8 +140,9 @@ public class ShortConnectManager : MonoSingleton<ShortConnectManager>, SocketEve
     {
         lock (mLock)
         {
+            mErrorMessage = msg;
+            mPendingPackages.Remove(id);
         }
-        mErrorMessage = msg;
     }
 
     int GetNewMsgId()

@@ -52,28 +52,30 @@ public class NetWorkBuffer
     public int GetPackageSize()
     {
         byte[] bytesSize = new byte[4];
-        if (readIndex + 4 > (kBuffSize - 4))
+        int start = (readIndex + 4) % kBuffSize;
+        if (start > (kBuffSize - 4))
         {
-            Array.Copy(receiveBuff, readIndex + 4, bytesSize, 0, kBuffSize - (readIndex + 4));
-            Array.Copy(receiveBuff, 0, bytesSize, kBuffSize - (readIndex + 4), 4 - (kBuffSize - (readIndex + 4)));
+            Array.Copy(receiveBuff, start, bytesSize, 0, kBuffSize - start);
+            Array.Copy(receiveBuff, 0, bytesSize, kBuffSize - start, 4 - (kBuffSize - start));
         }
         else
         {
-            Array.Copy(receiveBuff, readIndex + 4, bytesSize, 0, 4);
+            Array.Copy(receiveBuff, start, bytesSize, 0, 4);
         }
         return BitConverter.ToInt32(bytesSize, 0);
     }
     public int GetMsgId()
     {
         byte[] idBytes = new byte[4];
-        if (readIndex + 8 > (kBuffSize - 4))
+        int start = (readIndex + 8) % kBuffSize;
+        if (start > (kBuffSize - 4))
         {
-            Array.Copy(receiveBuff, readIndex + 8, idBytes, 0, kBuffSize - (readIndex + 8));
-            Array.Copy(receiveBuff, 0, idBytes, kBuffSize - (readIndex + 8), 4 - (kBuffSize - (readIndex + 8)));
+            Array.Copy(receiveBuff, start, idBytes, 0, kBuffSize - start);
+            Array.Copy(receiveBuff, 0, idBytes, kBuffSize - start, 4 - (kBuffSize - start));
         }
         else
         {
-            Array.Copy(receiveBuff, readIndex + 8, idBytes, 0, 4);
+            Array.Copy(receiveBuff, start, idBytes, 0, 4);
         }
         return BitConverter.ToInt32(idBytes, 0);
     }
@@ -166,6 +168,7 @@ public class SocketNetwork
         }
         catch (Exception e)
         {
+            mSocket.Close();
             mHandler.OnConnectError(mId, e.Message);
             GLogger.LogError("network", "connect error " + e.Message);
             return;
@@ -177,7 +180,9 @@ public class SocketNetwork
         {
             try
             {
-                int size = mSocket.Receive(mBuffer.receiveOnceBuff, 0, NetWorkBuffer.kBuffSize, SocketFlags.None);
+                // At most the free room of the ring, which keeps one byte free so that full and
+                // empty differ.
+                int size = mSocket.Receive(mBuffer.receiveOnceBuff, 0, NetWorkBuffer.kBuffSize - 1 - mBuffer.GetDataSize(), SocketFlags.None);
                 if (size > 0)
                 {
                     if (size > NetWorkBuffer.kBuffSize)
@@ -214,24 +219,28 @@ public class SocketNetwork
     public void Send(NetPackage package)
     {
         GLogger.LogInformation(2, "network", "send package id=" + package.Id);
-        if (mSocket.Connected)
+        // The network thread clears mSocket when it ends, so each call reads it once.
+        Socket socket = mSocket;
+        if (socket != null && socket.Connected)
         {
             byte[] data = package.GetBytes();
-            mSocket.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), null);
+            socket.BeginSend(data, 0, data.Length, SocketFlags.None, new AsyncCallback(SendCallback), socket);
         }
     }
 
     public void Close()
     {
-        if (mSocket != null)
+        Socket socket = mSocket;
+        if (socket != null)
         {
-            mSocket.Close();
+            socket.Close();
         }
     }
 
     public bool Connected()
     {
-        if (mSocket != null && mSocket.Connected)
+        Socket socket = mSocket;
+        if (socket != null && socket.Connected)
         {
             return true;
         }
@@ -257,11 +266,12 @@ public class SocketNetwork
 
     void SendCallback(IAsyncResult result)
     {
-        if (result.IsCompleted)
+        try
         {
+            ((Socket)result.AsyncState).EndSend(result);
             GLogger.LogInformation(2, "network", "send complete");
         }
-        else
+        catch (Exception)
         {
             GLogger.LogInformation(2, "network", "send failed");
         }

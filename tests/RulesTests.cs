@@ -1,3 +1,5 @@
+using System;
+using Common.Base;
 using Common.Project;
 using Common.Table;
 using UnityEngine;
@@ -104,6 +106,35 @@ namespace Tests
             Assert.Equal(new[] { 5 }, t.GetIntArray(3, "list"));
             Assert.Equal(9000000000, t.GetLong(7, "big"));
             Assert.Equal(new[] { "x", "y,z" }, t.GetStringArray(7, "words"));
+        }
+
+        // The network thread reads each package from a ring buffer, wherever it wraps.
+        [Fact]
+        public void PackagesAreReadWhereverTheyCrossTheBuffersEnd()
+        {
+            for (int r = 1; r <= NetPackage.kHeadSize; r++)
+            {
+                NetWorkBuffer buffer = new NetWorkBuffer();
+                byte[] first = new byte[NetWorkBuffer.kBuffSize - r];
+                BitConverter.GetBytes(first.Length - NetPackage.kHeadSize).CopyTo(first, 4);
+                Receive(buffer, first);
+                Assert.Equal(first.Length, new NetPackage().InitWithNetBytes(buffer));
+
+                NetPackage sent = new NetPackage();
+                sent.SetProtoData(1003, new msg.s2c_login { session = "s" + r }, 1002);
+                Receive(buffer, sent.GetBytes());
+                NetPackage read = new NetPackage();
+                Assert.Equal(sent.GetBytes().Length, read.InitWithNetBytes(buffer));
+                Assert.Equal(1003, read.Id);
+                Assert.Equal(1002, read.MsgId);
+                Assert.Equal("s" + r, read.GetProtoData<msg.s2c_login>().session);
+            }
+        }
+
+        static void Receive(NetWorkBuffer buffer, byte[] data)
+        {
+            data.CopyTo(buffer.receiveOnceBuff, 0);
+            buffer.WriteData(data.Length);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Common.Base;
 using Common.Project;
 using UnityEngine;
@@ -111,6 +114,25 @@ namespace Tests
                 Assert.Null(GameObject.Find("LockCanvasManager/LockMask"));
                 Assert.Equal(0, Gold);
             }
+        }
+
+        [Fact]
+        public void AServerThatHangsUpWithoutAReplyShowsTheErrorAndUnlocks()
+        {
+            TcpListener mute = new TcpListener(IPAddress.Loopback, 0);
+            mute.Start();
+            // It reads the login, then hangs up.
+            Task.Run(() =>
+            {
+                using (TcpClient client = mute.AcceptTcpClient())
+                {
+                    client.GetStream().Read(new byte[256], 0, 256);
+                }
+            });
+            StartAt(((IPEndPoint)mute.LocalEndpoint).Port, "http://127.0.0.1:1");
+            Assert.Equal("connection closed before the reply", Answer());
+            Assert.Null(GameObject.Find("LockCanvasManager/LockMask"));
+            mute.Stop();
         }
     }
 }
