@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Common.Base;
 using Common.Project;
 using Common.Table;
@@ -94,8 +95,11 @@ namespace Tests
         [Fact]
         public void TableDataParsesEachColumnType()
         {
+            // Decimals are read with a point wherever the machine uses a comma.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             TableData t = new TableData("rules_test", "Tables/rules_test");
-            Assert.Equal(new[] { 7, 3 }, t.GetIDList());
+            // A repeated id or column keeps the first; a cell that does not parse reads 0 or empty.
+            Assert.Equal(new[] { 7, 3, 9 }, t.GetIDList());
             Assert.False(t.HasId(5));
             Assert.Equal(-3, t.GetInt(7, "count"));
             Assert.Equal("a,b\nc", t.GetString(7, "text"));
@@ -106,6 +110,12 @@ namespace Tests
             Assert.Equal(new[] { 5 }, t.GetIntArray(3, "list"));
             Assert.Equal(9000000000, t.GetLong(7, "big"));
             Assert.Equal(new[] { "x", "y,z" }, t.GetStringArray(7, "words"));
+            Assert.Equal(0, t.GetInt(9, "count"));
+            Assert.Equal("nine", t.GetString(9, "text"));
+            Assert.Equal(0, t.GetDouble(9, "rate"));
+            Assert.Equal(1.5f, t.GetFloat(9, "scale"));
+            Assert.Empty(t.GetIntArray(9, "list"));
+            Assert.Equal(12, t.GetLong(9, "big"));
         }
 
         // The network thread reads each package from a ring buffer, wherever it wraps.

@@ -97,6 +97,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AFailedBundleDownloadIsNotTakenForComplete()
+        {
+            File.WriteAllText(Path.Combine(mSave, "version"),
+                "{\"e\":0,\"ab\":[{\"name\":\"ui\",\"v\":1,\"url\":\"file:///no/such/bundle\",\"l\":0,\"s\":1}]}");
+            File.WriteAllText(Path.Combine(mSave, "config"), "{\"redeem\":1,\"idle\":1}");
+            StringWriter heard = new StringWriter();
+            Heard(() =>
+            {
+                Console.SetOut(TextWriter.Synchronized(heard));
+                StartAt(ServerProcess.Shared.Port, "file://" + mSave);
+                WaitFor(() => heard.ToString().Contains("download ab error"));
+                Frames(30);
+            });
+            Assert.False(GameConfigManager.GetInstance().IsValid());
+        }
+
+        [Fact]
         public void RequestWhileTheServerIsDownShowsTheErrorAndUnlocks()
         {
             ServerProcess server = new ServerProcess();

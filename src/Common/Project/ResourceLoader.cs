@@ -37,6 +37,10 @@ namespace Common.Project
                     t = Resources.Load<T>(path);
                 }
             }
+            else
+            {
+                t = Resources.Load<T>(path);
+            }
             if (t == null)
             {
                 GLogger.LogError("asset", "asset load failed:" + path);

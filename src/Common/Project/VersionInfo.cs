@@ -84,7 +84,7 @@ namespace Common.Project
             {
                 VersionInfo info = new VersionInfo();
                 info.SetByString(PackageVersionString);
-                if (info.Client > mVersion.Client || info.Update > mVersion.Update || info.Count > mVersion.Count)
+                if (info.Client > mVersion.Client || (info.Client == mVersion.Client && (info.Update > mVersion.Update || (info.Update == mVersion.Update && info.Count > mVersion.Count))))
                 {
                     mVersion = info;
                     mVersion.Save();
@@ -272,6 +272,7 @@ namespace Common.Project
                 if (www.error != null)
                 {
                     GLogger.LogError("asset", "download ab error:" + www.error);
+                    yield break;
                 }
                 info.AB = www.assetBundle;
                 mAbDict.Add(info.Name, info);

@@ -2,6 +2,7 @@ using Common.Base;
 using Common.Project;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Common.Table
@@ -82,6 +83,7 @@ namespace Common.Table
                                     }
                                     catch (Exception E)
                                     {
+                                        rowInfo.IntDataList.Add(0);
                                         GLogger.LogError("table", E.Message);
                                         GLogger.LogError("table",mTableName + Line + lineValues[j]);
                                     }
@@ -95,6 +97,7 @@ namespace Common.Table
                                     }
                                     catch (Exception E)
                                     {
+                                        rowInfo.LongDataList.Add(0);
                                         GLogger.LogError("table", E.Message);
                                         GLogger.LogError("table",mTableName + Line + lineValues[j]);
                                     }
@@ -104,10 +107,11 @@ namespace Common.Table
                                 {
                                     try
                                     {
-                                        rowInfo.FloatDataList.Add(float.Parse(lineValues[j]));
+                                        rowInfo.FloatDataList.Add(float.Parse(lineValues[j], CultureInfo.InvariantCulture));
                                     }
                                     catch (Exception E)
                                     {
+                                        rowInfo.FloatDataList.Add(0f);
                                         GLogger.LogError("table", E.Message);
                                         GLogger.LogError("table",mTableName + Line + lineValues[j]);
                                     }
@@ -118,10 +122,11 @@ namespace Common.Table
 							case "double":
 								try
 								{
-									rowInfo.DoubleDataList.Add(double.Parse(lineValues[j]));
+									rowInfo.DoubleDataList.Add(double.Parse(lineValues[j], CultureInfo.InvariantCulture));
 								}
 								catch (Exception E)
 								{
+									rowInfo.DoubleDataList.Add(0);
 									GLogger.LogError("table", E.Message);
 									GLogger.LogError("table",mTableName + Line + lineValues[j]);
 								}
@@ -138,6 +143,7 @@ namespace Common.Table
                                 }
                                 catch (Exception E)
                                 {
+                                    rowInfo.IntArrayDataList.Add(new int[0]);
                                     GLogger.LogError("table",E.Message);
                                     GLogger.LogError("table",mTableName + Line + lineValues[j]);
                                 }
@@ -152,6 +158,7 @@ namespace Common.Table
 								}
 								catch (Exception E)
 								{
+									rowInfo.LongArrayDataList.Add(new long[0]);
 									GLogger.LogError("table",E);
 									GLogger.LogError("table",mTableName + Line + lineValues[j]);
 								}
@@ -189,6 +196,7 @@ namespace Common.Table
                     if (this.TableDatas.ContainsKey(nID))
 					{
 						GLogger.LogError("table", "ColumnIndices already ContainsKey1111:"+nID+" in "+mTableName+ " table");
+						continue;
 					}
                     mIDs.Add(nID);
                     this.TableDatas.Add(nID, rowInfo);
@@ -202,7 +210,8 @@ namespace Common.Table
 		}
 		private int GetColumnIndex(string tempColumnName, string DataType)
 		{
-			return this.ColumnIndices[tempColumnName];
+			int index;
+			return this.ColumnIndices.TryGetValue(tempColumnName, out index) ? index : -1;
 		}
 
 		public string GetString(int ID, string columnName)
@@ -403,7 +412,10 @@ namespace Common.Table
 			{
 				GLogger.LogError("table", "ColumnIndices already ContainsKey:" + this.ColumnName[Index]+" in "+mTableName+ " table");
 			}
-			this.ColumnIndices.Add(this.ColumnName[Index], tempDataTypeIndex);
+			else
+			{
+				this.ColumnIndices.Add(this.ColumnName[Index], tempDataTypeIndex);
+			}
 		}
 	}
 }
