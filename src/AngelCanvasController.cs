@@ -99,7 +99,7 @@ public class AngelCanvasController : MonoBehaviour {
             addAngelRequest.st = (long)TimerManager.GetServerTime();
             addAngelRequest.s_angle = GetServerNumber(GainAngelNumber, addAngelRequest.st);
 
-            MonoSingleton<ShortConnectManager>.GetInstance().Send(1050, addAngelRequest, OnAddAngleResponse);
+            MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_add_angle, addAngelRequest, OnAddAngleResponse);
         }
     }
 

@@ -56,7 +56,7 @@ public class CWBuildStoreItemController : MonoBehaviour {
       // Throws if SetFieldData was never called. The store panel's Init calls it on every item.
       buildData.field_id = mCurrentFieldData.id;
 
-      ShortConnectManager.GetInstance().Send<c2s_create_build>(1080, buildData, OnBuyResponse);
+      ShortConnectManager.GetInstance().Send<c2s_create_build>((int)ID.ID_c2s_create_build, buildData, OnBuyResponse);
     }
     else
     {

@@ -59,7 +59,7 @@ public class CWEnemyItemController : MonoBehaviour {
       package.player_id = PlayerModel.GetInstance().id;
       package.session = PlayerModel.GetInstance().session;
       package.enemy_id = mData.id;
-      ShortConnectManager.GetInstance().Send<c2s_remove_enemy>(1125, package, OnDeleteResponse);
+      ShortConnectManager.GetInstance().Send<c2s_remove_enemy>((int)ID.ID_c2s_remove_enemy, package, OnDeleteResponse);
     }
   }
 
@@ -82,7 +82,7 @@ public class CWEnemyItemController : MonoBehaviour {
     package.player_id = PlayerModel.GetInstance().id;
     package.session = PlayerModel.GetInstance().session;
     package.enemy_player_id = mData.id;
-    ShortConnectManager.GetInstance().Send<c2s_get_enemy_cw_info>(1092, package, OnViewResponse);
+    ShortConnectManager.GetInstance().Send<c2s_get_enemy_cw_info>((int)ID.ID_c2s_get_enemy_cw_info, package, OnViewResponse);
   }
 
   void OnViewResponse(NetPackage pk)

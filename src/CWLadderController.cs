@@ -41,7 +41,7 @@ public class CWLadderController : MonoBehaviour
         c2s_get_cw_ladder c2s = new c2s_get_cw_ladder();
         c2s.player_id = PlayerModel.GetInstance().id;
         c2s.session = PlayerModel.GetInstance().session;
-        MonoSingleton<ShortConnectManager>.GetInstance().Send(1100, c2s, OnGetLadderResponse);
+        MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_get_cw_ladder, c2s, OnGetLadderResponse);
     }
 
     private void OnGetLadderResponse(NetPackage pk)

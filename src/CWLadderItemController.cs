@@ -68,7 +68,7 @@ public class CWLadderItemController : MonoBehaviour
         c2s.player_id = PlayerModel.GetInstance().id;
         c2s.session = PlayerModel.GetInstance().session;
         c2s.enemy_player_id = mData.id;
-        MonoSingleton<ShortConnectManager>.GetInstance().Send(1092, c2s, OnViewResponse);
+        MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_get_enemy_cw_info, c2s, OnViewResponse);
     }
 
     private void OnViewResponse(NetPackage pk)

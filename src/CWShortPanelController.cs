@@ -96,7 +96,7 @@ public class CWShortPanelController : MonoBehaviour
             c2s.to_player = CWEnemyManager.GetInstance().playerInfo.id;
             c2s.use_angle = mUseCost;
             c2s.field_id = mData.id;
-            MonoSingleton<ShortConnectManager>.GetInstance().Send(1060, c2s, OnShortResponse);
+            MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_short, c2s, OnShortResponse);
         }
     }
 

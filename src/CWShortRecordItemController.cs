@@ -83,7 +83,7 @@ public class CWShortRecordItemController : MonoBehaviour
         c2s.player_id = PlayerModel.GetInstance().id;
         c2s.session = PlayerModel.GetInstance().session;
         c2s.enemy_id = enemyId;
-        MonoSingleton<ShortConnectManager>.GetInstance().Send(1123, c2s, this.AddEnemyResponse);
+        MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_add_enemy, c2s, this.AddEnemyResponse);
     }
 
     public void AddEnemyResponse(NetPackage pk)
@@ -98,7 +98,7 @@ public class CWShortRecordItemController : MonoBehaviour
             PlayerModel.GetInstance().enemy.Add(enemy);
             Messenger.Broadcast(EventType.E_ENEMY_LIST_CHANGE);
         }
-        else if (s2c.state == -1019)
+        else if (s2c.state == (int)ErrorState.ENEMY_FULL)
         {
             MessageBoxController.ShowMessage(LocalizationManager.GetInstance().GetString("enemy_full"), null, string.Empty, string.Empty);
         }

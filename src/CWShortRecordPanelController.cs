@@ -55,7 +55,7 @@ public class CWShortRecordPanelController : MonoBehaviour
         pk.player_id = Singleton<PlayerModel>.GetInstance().id;
         pk.session = Singleton<PlayerModel>.GetInstance().session;
         MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_get_short_record>(
-            1110,
+            (int)ID.ID_c2s_get_short_record,
             pk,
             this.GetRecordResponse);
     }

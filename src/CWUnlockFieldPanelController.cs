@@ -69,7 +69,7 @@ public class CWUnlockFieldPanelController : MonoBehaviour
             pk.angle = Singleton<AllMoney>.GetInstance().GetAllAngel();
             pk.use_angle = this.mData.cost;
             MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_add_field>(
-                1070,
+                (int)ID.ID_c2s_add_field,
                 pk,
                 this.OnBuyResponse);
         }

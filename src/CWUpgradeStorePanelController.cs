@@ -144,7 +144,7 @@ public class CWUpgradeStorePanelController : MonoBehaviour
             // The current balance is sent, but the reply does not change it locally.
             pk.angle = Singleton<AllMoney>.GetInstance().GetAllAngel();
             MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_destroy_build>(
-                1084,
+                (int)ID.ID_c2s_destroy_build,
                 pk,
                 this.DestroyStoreResponse);
         }
@@ -193,7 +193,7 @@ public class CWUpgradeStorePanelController : MonoBehaviour
             pk.angle = Singleton<AllMoney>.GetInstance().GetAllAngel();
             pk.use_angle = nData.cost;
             MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_upgrade_build>(
-                1082,
+                (int)ID.ID_c2s_upgrade_build,
                 pk,
                 this.OnUpgradeStoreReponse);
         }

@@ -156,7 +156,7 @@ public class GameManager : Common.Base.MonoSceneSingleton<GameManager>, ICanvasR
         request.player_id = Singleton<PlayerModel>.GetInstance().id;
         request.session = Singleton<PlayerModel>.GetInstance().session;
 
-        MonoSingleton<ShortConnectManager>.GetInstance().Send(1090, request, OnUpdateCWInfoResponse);
+        MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_get_cw_info, request, OnUpdateCWInfoResponse);
 
         // Get the enemy list.
         
@@ -164,7 +164,7 @@ public class GameManager : Common.Base.MonoSceneSingleton<GameManager>, ICanvasR
         requestEnemy.player_id = Singleton<PlayerModel>.GetInstance().id;
         requestEnemy.session = Singleton<PlayerModel>.GetInstance().session;
 
-        MonoSingleton<ShortConnectManager>.GetInstance().Send(1120, requestEnemy, OnGetEnemyList);
+        MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_get_enemy_list, requestEnemy, OnGetEnemyList);
     }
 
     private void OnUpdateCWInfoResponse(NetPackage pk)

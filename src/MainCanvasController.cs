@@ -113,7 +113,7 @@ public class MainCanvasController : MonoBehaviour
             c2s_start_idle_mode request = new c2s_start_idle_mode();
             request.player_id = PlayerModel.GetInstance().id;
             request.session = PlayerModel.GetInstance().session;
-            MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_start_idle_mode>(1131, request, StartIdleResponse);
+            MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_start_idle_mode>((int)ID.ID_c2s_start_idle_mode, request, StartIdleResponse);
         }
     }
 
@@ -141,7 +141,7 @@ public class MainCanvasController : MonoBehaviour
             request.player_id = PlayerModel.GetInstance().id;
             request.session = PlayerModel.GetInstance().session;
             request.start_time = long.Parse(LocalDataManager.GetString("idle_start_time", "0"));
-            MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_end_idle_mode>(1133, request, EndIdleResponse);
+            MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_end_idle_mode>((int)ID.ID_c2s_end_idle_mode, request, EndIdleResponse);
         }else
         {
             // When not logged in, the player can still end idle mode, but businesses resume with 0

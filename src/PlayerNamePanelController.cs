@@ -168,7 +168,7 @@ public class PlayerNamePanelController : MonoBehaviour
         request.coin = AllMoney.GetInstance().GetAllGold();
         request.angle = AllMoney.GetInstance().GetAllAngel();
         request.avatar_id = mAvatarId;
-        MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_update_player_info>(1040, request, OnResponse);
+        MonoSingleton<ShortConnectManager>.GetInstance().Send<c2s_update_player_info>((int)ID.ID_c2s_update_player_info, request, OnResponse);
     }
 
     void OnResponse(NetPackage package)

@@ -40,7 +40,7 @@ public class PreLoad : MonoBehaviour {
 		{
 			request.version = versionManager.PackageVersionString;
 		}
-		MonoSingleton<ShortConnectManager>.GetInstance().Send((int)msg.ID.ID_c2s_login, request, OnLogin);
+		MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_login, request, OnLogin);
 	}
 
 	void OnDestroy()
@@ -62,7 +62,7 @@ public class PreLoad : MonoBehaviour {
 			c2s_get_cw_info cwRequest = new c2s_get_cw_info();
 			cwRequest.player_id = response.player_id;
 			cwRequest.session = response.session;
-			MonoSingleton<ShortConnectManager>.GetInstance().Send(1090, cwRequest, OnCWInfo);
+			MonoSingleton<ShortConnectManager>.GetInstance().Send((int)ID.ID_c2s_get_cw_info, cwRequest, OnCWInfo);
 		}
 		else
 		{

@@ -71,7 +71,7 @@ public class ShopManager : Singleton<ShopManager>
             req.use_coin = GetSkipResetPrice();
             req.all_coin = AllMoney.GetInstance().GetAllGold();
             req.reason = "skip_reset";
-            ShortConnectManager.GetInstance().Send<c2s_use_coin>(1202, req, OnUseGoldResponse);
+            ShortConnectManager.GetInstance().Send<c2s_use_coin>((int)ID.ID_c2s_use_coin, req, OnUseGoldResponse);
             return true;
         }
         else
@@ -92,7 +92,7 @@ public class ShopManager : Singleton<ShopManager>
             req.use_coin = GetJumpOneHourPrice();
             req.all_coin = AllMoney.GetInstance().GetAllGold();
             req.reason = "jump_one_hour";
-            ShortConnectManager.GetInstance().Send<c2s_use_coin>(1202, req, OnUseGoldResponse);
+            ShortConnectManager.GetInstance().Send<c2s_use_coin>((int)ID.ID_c2s_use_coin, req, OnUseGoldResponse);
             return true;
         }
         else
@@ -111,7 +111,7 @@ public class ShopManager : Singleton<ShopManager>
             req.use_coin = GetJumpOneDayPrice();
             req.all_coin = AllMoney.GetInstance().GetAllGold();
             req.reason = "jump_one_day";
-            ShortConnectManager.GetInstance().Send<c2s_use_coin>(1202, req, OnUseGoldResponse);
+            ShortConnectManager.GetInstance().Send<c2s_use_coin>((int)ID.ID_c2s_use_coin, req, OnUseGoldResponse);
             return true;
         }
         else
@@ -132,7 +132,7 @@ public class ShopManager : Singleton<ShopManager>
             req.use_coin = GetJump7DayPrice();
             req.all_coin = AllMoney.GetInstance().GetAllGold();
             req.reason = "jump_7_days";
-            ShortConnectManager.GetInstance().Send<c2s_use_coin>(1202, req, OnUseGoldResponse);
+            ShortConnectManager.GetInstance().Send<c2s_use_coin>((int)ID.ID_c2s_use_coin, req, OnUseGoldResponse);
             return true;
         }
         else

@@ -82,7 +82,7 @@ public class UpgradesData
                 req.owned_angle = AllMoney.GetInstance().GetAllAngel();
                 req.param1 = 1;
                 req.param2 = id;
-                ShortConnectManager.GetInstance().Send<c2s_use_angle>(1052, req, OnBuyResponse);
+                ShortConnectManager.GetInstance().Send<c2s_use_angle>((int)ID.ID_c2s_use_angle, req, OnBuyResponse);
             }
             else
             {
@@ -102,7 +102,7 @@ public class UpgradesData
             LocalDataManager.SetInt("upgrade" + id.ToString(), 1);
             UpgradesManager.GetInstance().OnBought(this);
         }
-        else if (rsp.state == -3)
+        else if (rsp.state == (int)ErrorState.ANGLE_NOT_ENOUGH)
         {
             MessageBoxController.ShowMessage(Common.Project.LocalizationManager.GetInstance().GetString("angle_not_enough"), null, string.Empty, string.Empty);
         }
