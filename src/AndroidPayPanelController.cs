@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common.Base;
 
 public class AndroidPayPanelController : MonoBehaviour {
 
@@ -14,13 +15,13 @@ public class AndroidPayPanelController : MonoBehaviour {
 
     public void OnWeixinPay()
     {
-        Common.Base.MonoSingleton<global::AndroidAdapter>.GetInstance().Pay(PayName, PayDiscription, PayCost, false, mKey);
+        MonoSingleton<AndroidAdapter>.GetInstance().Pay(PayName, PayDiscription, PayCost, false, mKey);
 
     }
 
     public void OnAliPay()
     {
-        Common.Base.MonoSingleton<global::AndroidAdapter>.GetInstance().Pay(PayName, PayDiscription, PayCost, true, mKey);
+        MonoSingleton<AndroidAdapter>.GetInstance().Pay(PayName, PayDiscription, PayCost, true, mKey);
     }
 
     public void Init(string key){

@@ -22,7 +22,7 @@ public class Business
     public double OpenCost = 0;
     public int Level = 1;
 
-    public DateTime StartTime = System.DateTime.MinValue;
+    public DateTime StartTime = DateTime.MinValue;
     public bool Managed = false;
     public bool Opened = false;
 
@@ -109,8 +109,8 @@ public class Business
         {
             Level = LocalDataManager.GetInt(key + "Level");
             StartTime = new DateTime(long.Parse(LocalDataManager.GetString(key + "ST")));
-            Managed = (LocalDataManager.GetInt(key + "M") == 1) ? true : false;
-            Opened = (LocalDataManager.GetInt(key + "O") == 1) ? true : false;
+            Managed = LocalDataManager.GetInt(key + "M") == 1;
+            Opened = LocalDataManager.GetInt(key + "O") == 1;
         }
 
         // Unlocks are set before the factors are refreshed, because those factors are looked up
@@ -222,7 +222,7 @@ public class Business
         }
 
         // MinValue means no cycle is running.
-        if (StartTime == System.DateTime.MinValue)
+        if (StartTime == DateTime.MinValue)
         {
             CurrentProcess = 0;
             return;
@@ -236,18 +236,18 @@ public class Business
             return;
         }
         double dur = GetCurrentDuration();
-        mSaveTime += UnityEngine.Time.deltaTime;
+        mSaveTime += Time.deltaTime;
         // At most one payout per frame. A managed business restarts from Now, so elapsed time
         // beyond one cycle is dropped.
         if (offset >= dur)
         {
             if (Managed)
             {
-                StartTime = System.DateTime.Now;
+                StartTime = DateTime.Now;
             }
             else
             {
-                StartTime = System.DateTime.MinValue;
+                StartTime = DateTime.MinValue;
             }
 
             CurrentProcess = 0;
@@ -272,9 +272,9 @@ public class Business
     {
         // Managed businesses restart themselves in Update, so only an idle unmanaged one is
         // started here.
-        if (!Managed && StartTime == System.DateTime.MinValue)
+        if (!Managed && StartTime == DateTime.MinValue)
         {
-            StartTime = System.DateTime.Now;
+            StartTime = DateTime.Now;
             Save();
         }
     }
@@ -291,7 +291,7 @@ public class Business
     {
         // Opened is cleared for every business. BusinessManager reopens business 1 afterwards.
         Level = 1;
-        StartTime = System.DateTime.MinValue;
+        StartTime = DateTime.MinValue;
         Managed = false;
         Opened = false;
         DurationLevelFactor = 1.0f;
@@ -329,7 +329,7 @@ public class Business
     {
         // Time must be in milliseconds. One cycle is subtracted and the result is floored.
         // Example: ratio 5.5 pays 4 cycles, and under 2 cycles pays nothing.
-        double ratio = (double)time / GetCurrentDuration();
+        double ratio = time / GetCurrentDuration();
 
         if (Managed && ratio >= 2)
         {
@@ -384,7 +384,7 @@ public class Business
                 Managed = true;
                 // The cycle restarts at purchase, so any progress in the current cycle is
                 // discarded.
-                StartTime = System.DateTime.Now;
+                StartTime = DateTime.Now;
                 Save();
 
                 Messenger.Broadcast<int>(EventType.E_START_MANAGE_BUSINESS, id);

@@ -58,7 +58,7 @@ public class BusinessController : MonoBehaviour
     {
         mFullSpeedProcess = Resources.Load<Sprite>("Textures/process_2");
         //Set the icon
-        TIcon.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/" + mBusiness.Icon);
+        TIcon.sprite = Resources.Load<Sprite>("Textures/" + mBusiness.Icon);
     }
 
     void Update()

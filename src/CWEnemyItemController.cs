@@ -93,12 +93,12 @@ public class CWEnemyItemController : MonoBehaviour {
     {
       // Field data and player info must be stored before LoadFields, which reads the rival data
       // from CWEnemyManager.
-      Common.Base.Singleton<CWEnemyManager>.GetInstance().SetFieldData(cwinfo.cw);
-      Common.Base.Singleton<CWEnemyManager>.GetInstance().playerInfo = mData;
+      CWEnemyManager.GetInstance().SetFieldData(cwinfo.cw);
+      CWEnemyManager.GetInstance().playerInfo = mData;
       MonoSceneSingleton<ColorfulScene>.GetInstance().LoadFields(CWType.Enemy);
       MonoSceneSingleton<ColorfulScene>.GetInstance().Show();
       // The enemy panel closes only after the rival's world is loaded and shown.
-      Common.Event.Messenger.Broadcast(EventType.E_CLOSE_ENEMY_PANEL);
+      Messenger.Broadcast(EventType.E_CLOSE_ENEMY_PANEL);
     }
   }
 }

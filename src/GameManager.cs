@@ -14,7 +14,7 @@ public enum LevelUpType{
     Max
 }
 
-public class GameManager : Common.Base.MonoSceneSingleton<GameManager>, ICanvasRaycastFilter
+public class GameManager : MonoSceneSingleton<GameManager>, ICanvasRaycastFilter
 {
 
     public GameObject Container;

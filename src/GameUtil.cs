@@ -20,7 +20,7 @@ public class GameUtil
 		double secFirst = t - hour * (60 * 60 * 1000);
 		int min = (int)Math.Floor(secFirst / (60 * 1000));
 		double secLast = secFirst - min * (60 * 1000);
-		int sec = (int)Math.Floor(secLast / (1000 * 1.0f));
+		int sec = (int)Math.Floor(secLast / 1000);
 
 		return string.Format("{0:00}:{1:00}:{2:00}", hour, min, sec);
 	}

@@ -40,10 +40,10 @@ public class ManagerCanvasController : MonoBehaviour
         {
             if(!item.Value.got)
             {
-                GameObject itemObject = UnityEngine.GameObject.Instantiate(ManagerItem) as GameObject;
+                GameObject itemObject = GameObject.Instantiate(ManagerItem) as GameObject;
                 itemObject.transform.SetParent(TContainer.transform);
                 // SetParent keeps the world scale, so the scale is reset to 1.
-                itemObject.transform.localScale = UnityEngine.Vector3.one;
+                itemObject.transform.localScale = Vector3.one;
                 itemObject.GetComponent<ManagerItemController>().Init(item.Value);
             }
         }

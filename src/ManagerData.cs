@@ -44,7 +44,7 @@ public class ManagerData
 
         if (LocalDataManager.HasKey("manager" + id))
         {
-            got = (LocalDataManager.GetInt("manager" + id) > 0) ? true : false;
+            got = LocalDataManager.GetInt("manager" + id) > 0;
         }
         else
         {

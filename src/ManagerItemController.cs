@@ -61,10 +61,10 @@ public class ManagerItemController : MonoBehaviour
         // unchanged. The state is refreshed at Init and on each BuyManager event.
         if(mData.costType==CostType.Money)
         {
-            TBuyButton.GetComponent<Button>().interactable = AllMoney.GetInstance().GetAllMoney() >= mData.cost;
+            TBuyButton.interactable = AllMoney.GetInstance().GetAllMoney() >= mData.cost;
         }else if(mData.costType ==CostType.Angel)
         {
-            TBuyButton.GetComponent<Button>().interactable = AllMoney.GetInstance().GetAllAngel() >= mData.cost;
+            TBuyButton.interactable = AllMoney.GetInstance().GetAllAngel() >= mData.cost;
         }
     }
 

@@ -155,14 +155,14 @@ public class SocketNetwork
             IPAddress ip = null;
             if (!Util.IsIP(mHost))
             {
-                System.Net.IPHostEntry hostInfo = System.Net.Dns.GetHostEntry(mHost);
+                IPHostEntry hostInfo = Dns.GetHostEntry(mHost);
                 ip = hostInfo.AddressList[0];
             }
             else
             {
-                ip = System.Net.IPAddress.Parse(mHost);
+                ip = IPAddress.Parse(mHost);
             }
-            System.Net.IPEndPoint ipEnd = new System.Net.IPEndPoint(ip, (int)mPort);
+            IPEndPoint ipEnd = new IPEndPoint(ip, (int)mPort);
 
             mSocket.Connect(ipEnd);
         }

@@ -29,10 +29,10 @@ public class UnlockCanvasController : MonoBehaviour
 
             foreach (UnlockData data in unlocks)
             {
-                GameObject itemObject = UnityEngine.GameObject.Instantiate(unlockItem) as GameObject;
+                GameObject itemObject = GameObject.Instantiate(unlockItem) as GameObject;
                 itemObject.transform.SetParent(Container.transform);
                 // SetParent keeps the world scale, so the scale is reset to 1.
-                itemObject.transform.localScale = UnityEngine.Vector3.one;
+                itemObject.transform.localScale = Vector3.one;
                 itemObject.GetComponent<UnlockItemController>().Init(data);
             }
         }

@@ -51,10 +51,10 @@ public class UpgradeController : MonoBehaviour
     {
         foreach (UpgradesData data in upgrades)
         {
-            GameObject itemObject = UnityEngine.GameObject.Instantiate(upgradeItem) as GameObject;
+            GameObject itemObject = GameObject.Instantiate(upgradeItem) as GameObject;
             itemObject.transform.SetParent(Container.transform);
             // SetParent keeps the world scale, so the scale is reset to 1.
-            itemObject.transform.localScale = UnityEngine.Vector3.one;
+            itemObject.transform.localScale = Vector3.one;
             UpgradeItemController item = itemObject.GetComponent<UpgradeItemController>();
             item.Init(data);
             mItems.Add(item);

@@ -104,11 +104,11 @@ public class UpgradesData
         }
         else if (rsp.state == (int)ErrorState.ANGLE_NOT_ENOUGH)
         {
-            MessageBoxController.ShowMessage(Common.Project.LocalizationManager.GetInstance().GetString("angle_not_enough"), null, string.Empty, string.Empty);
+            MessageBoxController.ShowMessage(LocalizationManager.GetInstance().GetString("angle_not_enough"), null, string.Empty, string.Empty);
         }
         else
         {
-            MessageBoxController.ShowMessage(Common.Project.LocalizationManager.GetInstance().GetString("upgrade_failed"), null, string.Empty, string.Empty);
+            MessageBoxController.ShowMessage(LocalizationManager.GetInstance().GetString("upgrade_failed"), null, string.Empty, string.Empty);
         }
     }
 

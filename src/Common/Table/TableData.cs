@@ -217,7 +217,7 @@ namespace Common.Table
 		public string GetString(int ID, string columnName)
 		{
 			this.mCurId = ID.ToString();
-			this.mCurColumnName = columnName.ToString();
+			this.mCurColumnName = columnName;
 			if (this.TableDatas.Count == 0)
 			{
 				this.InitTable();
@@ -236,7 +236,7 @@ namespace Common.Table
 		public int GetInt(int ID, string columnName)
 		{
 			this.mCurId = ID.ToString();
-			this.mCurColumnName = columnName.ToString();
+			this.mCurColumnName = columnName;
 			if (this.TableDatas.Count == 0)
 			{
 				this.InitTable();
@@ -255,7 +255,7 @@ namespace Common.Table
 		public long GetLong(int ID, string columnName)
 		{
 			this.mCurId = ID.ToString();
-			this.mCurColumnName = columnName.ToString();
+			this.mCurColumnName = columnName;
 			if (this.TableDatas.Count == 0)
 			{
 				this.InitTable();
@@ -274,7 +274,7 @@ namespace Common.Table
 		public float GetFloat(int ID, string columnName)
 		{
 			this.mCurId = ID.ToString();
-			this.mCurColumnName = columnName.ToString();
+			this.mCurColumnName = columnName;
 			if (this.TableDatas.Count == 0)
 			{
 				this.InitTable();
@@ -293,7 +293,7 @@ namespace Common.Table
 		public double GetDouble(int ID, string columnName)
 		{
 			this.mCurId = ID.ToString();
-			this.mCurColumnName = columnName.ToString();
+			this.mCurColumnName = columnName;
 			if (this.TableDatas.Count == 0)
 			{
 				this.InitTable();
@@ -312,7 +312,7 @@ namespace Common.Table
 		public int[] GetIntArray(int ID, string columnName)
 		{
 			this.mCurId = ID.ToString();
-			this.mCurColumnName = columnName.ToString();
+			this.mCurColumnName = columnName;
 			if (this.TableDatas.Count == 0)
 			{
 				this.InitTable();
@@ -334,7 +334,7 @@ namespace Common.Table
 		public string[] GetStringArray(int ID, string columnName)
 		{
 			this.mCurId = ID.ToString();
-			this.mCurColumnName = columnName.ToString();
+			this.mCurColumnName = columnName;
 			if (this.TableDatas.Count == 0)
 			{
 				this.InitTable();

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Common.Project;
 
 namespace Common.Table {
-	public class TableDataManager : global::Common.Base.Singleton<TableDataManager>
+	public class TableDataManager : Common.Base.Singleton<TableDataManager>
 	{
 		private Dictionary<string, TableData> mDatas = new Dictionary<string, TableData>();
 		
