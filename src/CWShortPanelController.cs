@@ -34,12 +34,12 @@ public class CWShortPanelController : MonoBehaviour
     public void Init(CWFieldData data)
     {
         mData = data;
-        CWBuildingData building1 = CWManager.GetInstance().GetBuildingDataById(mData.buildingId);
-        StoreName.text = LocalizationManager.GetInstance().GetString(building1.name);
-        StoreLevel.text = building1.level.ToString();
-        StoreImage.sprite = ResourceLoader.LoadResource<Sprite>(string.Format("ColorfulWorld/Store/{0}", building1.image));
+        CWBuildingData building = CWManager.GetInstance().GetBuildingDataById(mData.buildingId);
+        StoreName.text = LocalizationManager.GetInstance().GetString(building.name);
+        StoreLevel.text = building.level.ToString();
+        StoreImage.sprite = ResourceLoader.LoadResource<Sprite>(string.Format("ColorfulWorld/Store/{0}", building.image));
         // Total cost is the building's base cost plus the money added to this lot.
-        mAllCost = building1.cost + mData.buildAddMoney;
+        mAllCost = building.cost + mData.buildAddMoney;
         AllCost.text = MoneyFormat.GetInstance().Format(mAllCost);
         MinAngle.text = MoneyFormat.GetInstance().Format(mAllCost * kMinAngleFactor);
         MaxAngle.text = MoneyFormat.GetInstance().Format(mAllCost * kMaxAngleFactor);

@@ -115,18 +115,18 @@ public class CWShortRecordPanelController : MonoBehaviour
         List<CWShortRecord> records = Singleton<CWShortRecordManager>.GetInstance().GetCWShortRecords();
         // The records go into a new list, so the Reverse below leaves the manager's own list in
         // its order.
-        List<CWShortRecord> records_1 = new List<CWShortRecord>();
+        List<CWShortRecord> reversedRecords = new List<CWShortRecord>();
         foreach (CWShortRecord r in records)
         {
-            records_1.Add(r);
+            reversedRecords.Add(r);
         }
 
         // 反转记录的添加顺序
-        records_1.Reverse();
+        reversedRecords.Reverse();
 
         // Items are appended as children in list order, so after the reverse the last added record
         // comes first.
-        foreach (CWShortRecord r in records_1)
+        foreach (CWShortRecord r in reversedRecords)
         {
             GameObject go = GameObject.Instantiate(
                 ResourceLoader.LoadResource<GameObject>(

@@ -34,13 +34,13 @@ public class ManagerCanvasController : MonoBehaviour
         // enumeration order, and the tutorial takes child 0 as manager 0.
         Common.Util.RemoveAllChildren(TContainer);
 
-        UnityEngine.Object ManagerItem = Resources.Load("UI/ManagerItem");
+        UnityEngine.Object managerItem = Resources.Load("UI/ManagerItem");
         Dictionary<int, ManagerData> managers = ManagerDataManager.GetInstance().GetManagers();
         foreach(KeyValuePair<int, ManagerData> item in managers)
         {
             if(!item.Value.got)
             {
-                GameObject itemObject = GameObject.Instantiate(ManagerItem) as GameObject;
+                GameObject itemObject = GameObject.Instantiate(managerItem) as GameObject;
                 itemObject.transform.SetParent(TContainer.transform);
                 // SetParent keeps the world scale, so the scale is reset to 1.
                 itemObject.transform.localScale = Vector3.one;

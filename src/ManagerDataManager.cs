@@ -27,17 +27,17 @@ public class ManagerDataManager : Singleton<ManagerDataManager>
         {
             mCheaperFactor[i] = 1.0;
         }
-        foreach (var unlockData in managerDatas)
+        foreach (var manager in managerDatas)
         {
-            if (unlockData.Value.got)
+            if (manager.Value.got)
             {
-                if (unlockData.Value.manageType == ManageType.MostCheaper)
+                if (manager.Value.manageType == ManageType.MostCheaper)
                 {
-                    mCheaperFactor[unlockData.Value.businessId] *= 0.001;
+                    mCheaperFactor[manager.Value.businessId] *= 0.001;
                 }
-                else if (unlockData.Value.manageType == ManageType.TenPercent)
+                else if (manager.Value.manageType == ManageType.TenPercent)
                 {
-                    mCheaperFactor[unlockData.Value.businessId] *= 0.9;
+                    mCheaperFactor[manager.Value.businessId] *= 0.9;
                 }
             }
         }

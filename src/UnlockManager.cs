@@ -178,7 +178,7 @@ public class UnlockManager : Singleton<UnlockManager>
 
     private List<UnlockData> SetUnlockInternal(int businessId, int level)
     {
-        List<UnlockData> newGoUnlocks = new List<UnlockData>();
+        List<UnlockData> newUnlocks = new List<UnlockData>();
 
 		List<UnlockData> uds = mUnlockDict[businessId];
         int count = 0;
@@ -190,7 +190,7 @@ public class UnlockManager : Singleton<UnlockManager>
                 {
                     if (!data.unlock)
                     {
-                        newGoUnlocks.Add(data);
+                        newUnlocks.Add(data);
                     }
                     data.unlock = true;
                     count += 1;
@@ -204,7 +204,7 @@ public class UnlockManager : Singleton<UnlockManager>
         }
         mUnlockCount[businessId] = count;
 
-        return newGoUnlocks;
+        return newUnlocks;
     }
 
 }

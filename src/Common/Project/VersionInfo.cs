@@ -267,7 +267,7 @@ namespace Common.Project
             {
                 mCurrentDownloader = www;
                 yield return www;
-                Update1(www.progress);
+                UpdateProgress(www.progress);
                 mCurrentDownloader = null;
                 if (www.error != null)
                 {
@@ -293,7 +293,7 @@ namespace Common.Project
                 }
             }
         }
-        void Update1(float f)
+        void UpdateProgress(float f)
         {
             if (mCurrentDownloader != null)
             {
