@@ -31,7 +31,7 @@ public class GameUtil
 	/// </summary>
 	public static string GetBusinessIcon(int id)
 	{
-		if (id >= 1 && id <= 10)
+		if (id >= 1 && id <= BusinessManager.kBusinessCount)
 		{
 			return "Textures/" + BusinessManager.GetInstance().GetBusinessById(id).Icon;
 		}

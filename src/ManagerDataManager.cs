@@ -23,7 +23,7 @@ public class ManagerDataManager : Singleton<ManagerDataManager>
 
     public void UpdateCheaperFactor()
     {
-        for (int i = 0; i <= 10; i++)
+        for (int i = 0; i <= BusinessManager.kBusinessCount; i++)
         {
             mCheaperFactor[i] = 1.0;
         }
