@@ -147,8 +147,8 @@ public class CWFieldController : MonoBehaviour
 
     private void UpdateImage()
     {
-        // A None lot is still locked, so only the lock sprite and the lot name are shown.
-        if (mData.state == CWFieldState.None)
+        // A locked lot shows only the lock sprite and the lot name.
+        if (mData.state == CWFieldState.Lock)
         {
             Sprite sprite = ResourceLoader.LoadResource<Sprite>(string.Format("ColorfulWorld/Field/{0}", mData.image));
             LockSprite.sprite = sprite;
@@ -170,7 +170,7 @@ public class CWFieldController : MonoBehaviour
             LockSprite.gameObject.SetActive(false);
             BuildingNameText.gameObject.SetActive(true);
             BuildingNameText.text = LocalizationManager.GetInstance().GetString(building.name);
-            if (mData.buildState == CWFieldBuildingState.None)
+            if (mData.buildState == CWFieldBuildingState.Idle)
             {
                 FieldNameText.gameObject.SetActive(false);
             }
@@ -229,7 +229,7 @@ public class CWFieldController : MonoBehaviour
     {
         if (MonoSceneSingleton<ColorfulScene>.GetInstance().cwType == CWType.Mine)
         {
-            if (mData.state == CWFieldState.None)
+            if (mData.state == CWFieldState.Lock)
             {
                 MonoSceneSingleton<CWCanvasController>.GetInstance().OpenUnlockFieldPanel(mData);
             }
@@ -246,7 +246,7 @@ public class CWFieldController : MonoBehaviour
         {
             // Only a built store in the normal state can be shorted. LimitUp, Safe and Bankrupt
             // stores ignore the tap.
-            if (mData.buildingId > 0 && mData.buildState == CWFieldBuildingState.None)
+            if (mData.buildingId > 0 && mData.buildState == CWFieldBuildingState.Idle)
             {
                 MonoSceneSingleton<CWCanvasController>.GetInstance().OpenShortPanel(mData);
             }

@@ -42,13 +42,13 @@ public class ColorfulScene : MonoSceneSingleton<ColorfulScene> {
     }
 
     Dictionary<int, CWFieldData> fieldData = null;
-    if (type == CWType.Player)
+    if (type == CWType.Mine)
     {
       fieldData = CWManager.GetInstance().GetFieldData();
     }
     else
     {
-      // Any type other than Player reads the rival data last stored through
+      // Any type other than Mine reads the rival data last stored through
       // CWEnemyManager.SetFieldData.
       fieldData = CWEnemyManager.GetInstance().GetFieldData();
     }

@@ -1,12 +1,9 @@
-// The game's enums. Where two names are used for one thing, both name the same value.
-
 /// <summary>
 /// Whose town the city map shows.
 /// </summary>
 public enum CWType
 {
     Mine = 0,
-    Player = Mine,
     Enemy = 1,
     Top = 2
 }
@@ -25,7 +22,6 @@ public enum CWBuildingType
 public enum CWFieldState
 {
     Lock = 0,
-    None = Lock,
     Unlock = 1,
     Build = 2
 }
@@ -36,7 +32,6 @@ public enum CWFieldState
 public enum CWFieldBuildingState
 {
     Idle = 0,
-    None = Idle,
     LimitUp = 1,
     Safe = 2,
     Bankrupt = 3
