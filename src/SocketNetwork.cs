@@ -37,47 +37,32 @@ public class NetWorkBuffer
     }
     public int GetPackageId()
     {
-        byte[] idBytes = new byte[4];
-        if (readIndex > (kBuffSize - 4))
-        {
-            Array.Copy(receiveBuff, readIndex, idBytes, 0, kBuffSize - readIndex);
-            Array.Copy(receiveBuff, 0, idBytes, kBuffSize - readIndex, 4 - (kBuffSize - readIndex));
-        }
-        else
-        {
-            Array.Copy(receiveBuff, readIndex, idBytes, 0, 4);
-        }
-        return BitConverter.ToInt32(idBytes, 0);
+        return ReadInt(0);
     }
     public int GetPackageSize()
     {
-        byte[] bytesSize = new byte[4];
-        int start = (readIndex + 4) % kBuffSize;
-        if (start > (kBuffSize - 4))
-        {
-            Array.Copy(receiveBuff, start, bytesSize, 0, kBuffSize - start);
-            Array.Copy(receiveBuff, 0, bytesSize, kBuffSize - start, 4 - (kBuffSize - start));
-        }
-        else
-        {
-            Array.Copy(receiveBuff, start, bytesSize, 0, 4);
-        }
-        return BitConverter.ToInt32(bytesSize, 0);
+        return ReadInt(4);
     }
     public int GetMsgId()
     {
-        byte[] idBytes = new byte[4];
-        int start = (readIndex + 8) % kBuffSize;
+        return ReadInt(8);
+    }
+
+    // The 4-byte int that starts offset bytes past readIndex, read across the ring's end.
+    int ReadInt(int offset)
+    {
+        byte[] bytes = new byte[4];
+        int start = (readIndex + offset) % kBuffSize;
         if (start > (kBuffSize - 4))
         {
-            Array.Copy(receiveBuff, start, idBytes, 0, kBuffSize - start);
-            Array.Copy(receiveBuff, 0, idBytes, kBuffSize - start, 4 - (kBuffSize - start));
+            Array.Copy(receiveBuff, start, bytes, 0, kBuffSize - start);
+            Array.Copy(receiveBuff, 0, bytes, kBuffSize - start, 4 - (kBuffSize - start));
         }
         else
         {
-            Array.Copy(receiveBuff, start, idBytes, 0, 4);
+            Array.Copy(receiveBuff, start, bytes, 0, 4);
         }
-        return BitConverter.ToInt32(idBytes, 0);
+        return BitConverter.ToInt32(bytes, 0);
     }
 
     //从缓存里面读取数据，readIndex需要移动，如果实际上已经不足size了，会出错的
